@@ -47,14 +47,14 @@ namespace MidiIn
 			// try to open the MIDI in device
 			errorCode = midiIn.OpenDevice(deviceNumber, midiInSignal);
 
-			if (errorCode == Const.MMSYSERR_NOERROR)
+			if (errorCode == MidiIn.MMSYSERR_NOERROR)
 			{
 				// Recorded before Start, so it stays set even if Start fails.
 				MidiInDeviceNumber = deviceNumber;
 				// try to start the input
 				errorCode = midiIn.Start();
 			}
-			return errorCode == Const.MMSYSERR_NOERROR ? Const.MMSYSERR_NOERROR : errorCode;
+			return errorCode == MidiIn.MMSYSERR_NOERROR ? MidiIn.MMSYSERR_NOERROR : errorCode;
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace MidiIn
 		/// <returns>Error code, MMSYSERR_NOERROR for success.</returns>
 		static public int CloseMidiInDevice()
 		{
-			int errorCode = Const.MMSYSERR_NOERROR;
+			int errorCode = MidiIn.MMSYSERR_NOERROR;
 			if (midiIn != null) // Make sure the device was initialised.
 			{
 				// e.g. we're receiving
@@ -108,7 +108,7 @@ namespace MidiIn
 
 				// If Stop fails the instance is kept, so a later call can try again, and the Stop
 				// error is returned. A failed CloseDevice still clears both fields.
-				if (errorCode == Const.MMSYSERR_NOERROR) // All right
+				if (errorCode == MidiIn.MMSYSERR_NOERROR) // All right
 				{
 					// try to close the input
 					errorCode = midiIn.CloseDevice();
@@ -116,7 +116,7 @@ namespace MidiIn
 					midiIn = null;
 				}
 			}
-			return errorCode == Const.MMSYSERR_NOERROR ? Const.MMSYSERR_NOERROR : errorCode;
+			return errorCode == MidiIn.MMSYSERR_NOERROR ? MidiIn.MMSYSERR_NOERROR : errorCode;
 		}
 	}
 }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 
-using Shared;
 using System.Xml.Serialization;
 
 namespace WellaFen

@@ -1,14 +1,5 @@
 using System.Windows.Forms;
 
-using Tracks.Songs;
-using Audio;
-using Sounds;
-using Sound;
-using SoundUtility;
-using IntervalHexaDataGridViewComponent;
-using Misc;
-using Binary;
-using GenericWinForms;
 
 
 namespace WellaFen

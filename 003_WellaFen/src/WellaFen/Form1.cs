@@ -2,11 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using PsgPlayerNamespace;
 using MidiIn;
-using System.Windows;
 using DiagramComponentNamespace;
-using ImportGlobalsNamespace;
 using StatesButton;
 using WellaFen.Components;
 
@@ -19,7 +16,7 @@ namespace WellaFen
         #region speed
         private void speedNumericUpDown_ValueChanged(object sender, EventArgs e)
         {
-            speedNumericUpDown_ValueChanged((int)speedNumericUpDown.Value);
+            SetSpeed((int)speedNumericUpDown.Value);
             GiveFocusToPatternViewerOrInstrumentComponent();
         }
 

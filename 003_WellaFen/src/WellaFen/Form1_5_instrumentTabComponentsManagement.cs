@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using StatesButton;
-using Instrument;
 
 namespace WellaFen
 {
@@ -338,7 +337,7 @@ namespace WellaFen
             {
                 // The instrument keeps its number but is replaced by a new one, which is
                 // reselected after the list is rebuilt.
-                Instrument.Instrument newInstrument = new Instrument.Instrument(true);
+                Instrument newInstrument = new Instrument(true);
                 mySong.SetInstrument(instrumentNo, newInstrument);
                 InstrumentsListBox_Populate();
                 instrumentsListBox.SelectedIndex = instrumentNo - 1;
@@ -351,7 +350,7 @@ namespace WellaFen
             {
                 int index;
                 int instrumentNo = instrumentsListBox.SelectedIndex + 1;
-                Instrument.Instrument duplicatedInstrument = mySong.DuplicateInstrument(mySong.GetInstrument(instrumentNo));
+                Instrument duplicatedInstrument = mySong.DuplicateInstrument(mySong.GetInstrument(instrumentNo));
                 mySong.CreateInstrument(duplicatedInstrument);
                 InstrumentsListBox_Populate();
                 // The copy is added at the end of the list and selected.
@@ -1067,7 +1066,7 @@ namespace WellaFen
             // reapplied after it.
             StopMusic();
 
-            System.Drawing.Color[] oldPatternViewerColorList = myPatternViewerComponent.getElementsColorList();
+            List<PatternViewerComponent.SolidBrushAndColorAssociated> oldPatternViewerColorList = myPatternViewerComponent.getElementsColorList();
 
             // The current settings are copied in so that the dialog opens on them.
             mySetupForm.PatternViewerColorList = oldPatternViewerColorList;

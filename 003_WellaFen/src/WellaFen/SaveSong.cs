@@ -8,7 +8,7 @@ namespace WellaFen {
     /// The serializer and streams are shared static fields, so two saves must not run at the same
     /// time.
     /// </summary>
-    static class SaveSong {
+    static partial class SaveSong {
 
         // Used to store the song data.
         static XmlSerializer formatter = null;
