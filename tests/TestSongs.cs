@@ -47,6 +47,39 @@ namespace WellaFen.Tests
             return song;
         }
 
+        /// <summary>
+        /// One pattern of four lines, speed 3: A-4 on a plain software instrument (volume 15), a
+        /// speed change to 2 on line 1, then A-4 on a hardware line (envelope 8, sound link, shift 4).
+        /// </summary>
+        public static Song YmSong()
+        {
+            Song song = new Song(true, false);
+            song.SetHeight(0, 4);
+            song.BeginningSpeed = 3;
+            song.CreateInstrument(LoopedInstrument(15));
+            Instrument hard = LoopedInstrument(15);
+            hard.SetIsHard(0, true);
+            hard.SetHardwareEnvelope(0, 8);
+            hard.SetLink(0, 1);
+            hard.SetShift(0, 4);
+            song.CreateInstrument(hard);
+            song.SetCell(0, 1, 0, new Cell(57, 1, Cell.NoVolumeTag, 0));
+            song.SetCell(0, 1, 2, new Cell(57, 2, Cell.NoVolumeTag, 0));
+            song.SetSpecialCell(0, 1, new SpecialCell((int)SpecialCell.EffectList.SPD, 2));
+            return song;
+        }
+
+        /// <summary>An instrument whose lines have the given volumes, sound on, looping over all of them.</summary>
+        public static Instrument LoopedInstrument(params int[] volumes)
+        {
+            Instrument instrument = new Instrument(true);
+            for (int line = 0; line < volumes.Length; line++)
+                instrument.SetVolume(line, volumes[line]);
+            instrument.Loop = true;
+            instrument.LoopEnd = volumes.Length - 1;
+            return instrument;
+        }
+
         /// <summary>Runs a program's Main as its command line would, returning what it printed.</summary>
         public static string RunMain(string assemblyName, params string[] args)
         {

@@ -97,6 +97,7 @@ namespace AKSToYM
                     // The player is initialized before export, because the exporter drives it tick
                     // by tick.
                     Player.Initialize(3);
+                    Player.SetNewMasterFrequency(song.MasterFrequency);
 
                     int nbTicks = ExportAsYM.ExportAsYMFile(song, outputSongName, interleaved);
                     // A negative count is the exporter's failure signal. Zero ticks still counts
