@@ -416,7 +416,7 @@ namespace WellaFen
 			PatternViewer_NoMiddleLine = PatternViewer_NbRowsOnOneSide;
 
 			// Set the Font according to the Line Height
-			String FontName = this.Font.OriginalFontName;
+			String FontName = this.Font.Name;
 			int OldYPosition = this.Location.Y;
 
 			// The font size in pixels equals the line height. The Y position is saved before and
