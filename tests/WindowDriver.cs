@@ -98,6 +98,24 @@ namespace WellaFen.Tests
             Application.DoEvents();
         }
 
+        /// <summary>A key pressed while the control has the focus.</summary>
+        public static void Key(Control control, Keys key)
+        {
+            typeof(Control).GetMethod("OnKeyDown", Members).Invoke(control, new object[] { new KeyEventArgs(key) });
+            Application.DoEvents();
+        }
+
+        /// <summary>Lets the window work for a while, as it does between a user's actions.</summary>
+        public static void Pump(int milliseconds)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
         /// <summary>The next modal dialog shown gets this answer.</summary>
         public void WhenDialog(Action<Form> answer)
         {
@@ -112,15 +130,10 @@ namespace WellaFen.Tests
                 // A dialog kept by the program is shown again later: it is answered once each time.
                 answered.Add(dialog);
                 dialog.VisibleChanged += (s, a) => { if (!dialog.Visible) answered.Remove(dialog); };
-                if (answers.Count > 0)
-                {
-                    answers.Dequeue()(dialog);
-                }
-                else
-                {
-                    // A dialog the test did not expect is closed, and fails the test.
-                    Message(DialogResult.Cancel, unexpected)(dialog);
-                }
+                // A dialog the test did not expect is closed, and fails the test. The answer runs
+                // after this tick, so that a dialog it opens in turn is answered too.
+                Action<Form> answer = (answers.Count > 0) ? answers.Dequeue() : Message(DialogResult.Cancel, unexpected);
+                dialog.BeginInvoke(new Action(() => answer(dialog)));
             }
         }
 

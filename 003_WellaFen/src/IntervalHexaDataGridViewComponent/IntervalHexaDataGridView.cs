@@ -88,15 +88,17 @@ namespace IntervalHexaDataGridViewComponent
         }
 
         /// <summary>
-        /// Parses the typed text as hex (with a leading '-' for negative numbers), clamps it into
-        /// the column's interval, and formats it. Text that is no number gives the column's default.
+        /// When an edit ends, the typed text is parsed as hex (with a leading '-' for negative
+        /// numbers), clamped into the column's interval and written back with the column's digits,
+        /// before the edit is reported. Text that is no number gives the column's default.
         /// </summary>
-        protected override void OnCellParsing(DataGridViewCellParsingEventArgs e)
+        protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
         {
-            if (e.ColumnIndex >= 0 && e.ColumnIndex < _columnsParameters.Count && e.Value != null)
+            if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && e.ColumnIndex < _columnsParameters.Count)
             {
                 ColumnParameters parameters = _columnsParameters[e.ColumnIndex];
-                string text = e.Value.ToString().Trim();
+                DataGridViewCell cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
+                string text = Convert.ToString(cell.Value).Trim();
                 bool negative = text.StartsWith("-");
                 int value;
                 if (Int32.TryParse(negative ? text.Substring(1) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
@@ -109,10 +111,9 @@ namespace IntervalHexaDataGridViewComponent
                 }
                 value = Math.Min(Math.Max(value, parameters.minValue), parameters.maxValue);
                 string digits = Math.Abs(value).ToString("X" + parameters.nbDigitsToDisplay);
-                e.Value = (value < 0) ? "-" + digits : digits;
-                e.ParsingApplied = true;
+                cell.Value = (value < 0) ? "-" + digits : digits;
             }
-            base.OnCellParsing(e);
+            base.OnCellEndEdit(e);
         }
         #endregion
 
@@ -147,12 +148,17 @@ namespace IntervalHexaDataGridViewComponent
         }
 
         /// <summary>
-        /// Scrolls so that the row stands in the middle of the grid (or as near as the ends allow).
+        /// Makes the row current (in the same column) and scrolls so that it stands in the middle
+        /// of the grid, or as near as the ends allow.
         /// </summary>
         public void SetVerticalCentering(int row)
         {
             if (row >= 0 && row < RowCount)
             {
+                if (CurrentCell != null && CurrentCell.RowIndex != row)
+                {
+                    CurrentCell = Rows[row].Cells[CurrentCell.ColumnIndex];
+                }
                 int nbRowsDisplayed = Math.Max(1, DisplayedRowCount(false));
                 FirstDisplayedScrollingRowIndex = Math.Max(0, Math.Min(row - nbRowsDisplayed / 2, RowCount - nbRowsDisplayed));
                 ResizeVerticalBar();

@@ -92,6 +92,7 @@ namespace WellaFen
             followScrollingButtonToolStripPatternViewer_RefreshImage();
             editButtonToolStripPatternViewer_RefreshImage();
             instrumentPlayButtonUpdateText(instrumentNoteToPlay);
+            SetOctave(Song.Song_DefaultOctave);
             tabControlMain_Resize(tabControlMain, EventArgs.Empty);
             patternViewerOptionsComponentReposition();
         }
@@ -211,7 +212,104 @@ namespace WellaFen
             return true;
         }
 
+        #region linker
+        /// <summary>
+        /// The pattern of the linker's current row is the one shown and edited. While a row is
+        /// being removed, the grid can report a row the song no longer has: that one is skipped.
+        /// </summary>
+        private void linkerDGV_CurrentCellChanged(object sender, EventArgs e)
+        {
+            if ((linkerDGV.CurrentCell != null) && (linkerDGV.CurrentCell.RowIndex < mySong.Length))
+            {
+                currentPattern = linkerDGV.CurrentCell.RowIndex;
+                myPatternViewerComponent.CurrentPattern = currentPattern;
+                RefreshTracksName();
+                RefreshColorComboBoxes();
+                LinkerDGV_UpdateButtonsVisibility();
+                myPatternViewerComponent.refreshPatternViewer();
+            }
+        }
+
+        /// <summary>
+        /// Writes an edited cell (already brought into its column's range by the grid) to the
+        /// song. A track or special track named for the first time is created first.
+        /// </summary>
+        private void linkerDGV_CellEndEdit(object sender, DataGridViewCellEventArgs e)
+        {
+            int pattern = e.RowIndex;
+            int value = HexaStringToInt(Convert.ToString(linkerDGV.Rows[pattern].Cells[e.ColumnIndex].Value));
+            switch ((LinkerDGVColumnsName)e.ColumnIndex)
+            {
+                case LinkerDGVColumnsName.Track1:
+                case LinkerDGVColumnsName.Track2:
+                case LinkerDGVColumnsName.Track3:
+                    mySong.CreateNewTrack(value);
+                    mySong.SetTrackNumber(pattern, e.ColumnIndex - (int)LinkerDGVColumnsName.Track1 + 1, value);
+                    break;
+                case LinkerDGVColumnsName.Transp1:
+                case LinkerDGVColumnsName.Transp2:
+                case LinkerDGVColumnsName.Transp3:
+                    mySong.SetTransposition(pattern, e.ColumnIndex - (int)LinkerDGVColumnsName.Transp1 + 1, value);
+                    break;
+                case LinkerDGVColumnsName.Height:
+                    mySong.SetHeight(pattern, value);
+                    break;
+                case LinkerDGVColumnsName.Special:
+                    mySong.CreateNewSpecialTrack(value);
+                    mySong.SetSpecialTrackNumber(pattern, value);
+                    break;
+            }
+            LinkerDGV_UpdateRankNumbersAndColors();
+            RefreshTracksName();
+            RefreshColorComboBoxes();
+            myPatternViewerComponent.refreshPatternViewer();
+        }
+
+        private void addLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            linkerDGV_NewTrack_Action();
+        }
+
+        private void duplicateLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            linkerDGV_AddTrack_Action();
+        }
+
+        private void deleteLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            linkerDGV_DeleteTrack_Action();
+        }
+
+        private void moveUpLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            linkerDGV_MoveUpTrack_Action();
+        }
+
+        private void moveDownLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            linkerDGV_MoveDownTrack_Action();
+        }
+
+        private void viewLinkerToolStripButton_Click(object sender, EventArgs e)
+        {
+            LinkerDGV_SwitchVisibility_Action();
+        }
+        #endregion
+
         #region instruments list
+        private void instrumentsListBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (instrumentsListBox.SelectedIndex >= 0)
+            {
+                SetInstrument(instrumentsListBox.SelectedIndex + 1);
+            }
+        }
+
+        private void instrumentsListBox_Enter(object sender, EventArgs e)
+        {
+            focusedElement = FocusedElement.InstrumentBox;
+        }
+
         private string InstrumentsListBox_ItemText(int instrumentNumber, string name)
         {
             return IntToHexa2DigitsString(instrumentNumber) + " " + name;
@@ -254,9 +352,27 @@ namespace WellaFen
         {
             return value.ToString("X3");
         }
+
+        /// <summary>The reverse of the above: hex digits, with a leading '-' when negative; 0 when no number.</summary>
+        private int HexaStringToInt(string text)
+        {
+            int value;
+            bool negative = text.StartsWith("-");
+            if (!int.TryParse(negative ? text.Substring(1) : text, System.Globalization.NumberStyles.HexNumber, null, out value))
+            {
+                value = 0;
+            }
+            return negative ? -value : value;
+        }
         #endregion
 
         #region octave
+        private void octaveNumericUpDown_ValueChanged(object sender, EventArgs e)
+        {
+            SetOctave((int)octaveNumericUpDown.Value);
+            GiveFocusToPatternViewerOrInstrumentComponent();
+        }
+
         /// <summary>
         /// The octave is kept within the song's range and shown in its box and in the pattern
         /// viewer.

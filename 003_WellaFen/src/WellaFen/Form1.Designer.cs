@@ -180,30 +180,30 @@ namespace WellaFen
             this.fileSeparator3,
             this.quitToolStripMenuItem});
             this.fileToolStripMenuItem.Name = "fileToolStripMenuItem";
-            this.fileToolStripMenuItem.Text = "&File";
+            this.fileToolStripMenuItem.Text = "File";
             // 
             // newToolStripMenuItem
             // 
             this.newToolStripMenuItem.Name = "newToolStripMenuItem";
-            this.newToolStripMenuItem.Text = "&New";
+            this.newToolStripMenuItem.Text = "New";
             this.newToolStripMenuItem.Click += new System.EventHandler(this.newToolStripMenuItem_Click);
             // 
             // openToolStripMenuItem
             // 
             this.openToolStripMenuItem.Name = "openToolStripMenuItem";
-            this.openToolStripMenuItem.Text = "&Open...";
+            this.openToolStripMenuItem.Text = "Open...";
             this.openToolStripMenuItem.Click += new System.EventHandler(this.openToolStripMenuItem_Click);
             // 
             // saveToolStripMenuItem
             // 
             this.saveToolStripMenuItem.Name = "saveToolStripMenuItem";
-            this.saveToolStripMenuItem.Text = "&Save";
+            this.saveToolStripMenuItem.Text = "Save";
             this.saveToolStripMenuItem.Click += new System.EventHandler(this.saveToolStripMenuItem_Click);
             // 
             // saveAsToolStripMenuItem
             // 
             this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
-            this.saveAsToolStripMenuItem.Text = "Save &as...";
+            this.saveAsToolStripMenuItem.Text = "Save as...";
             this.saveAsToolStripMenuItem.Click += new System.EventHandler(this.saveAsToolStripMenuItem_Click);
             // 
             // fileSeparator1
@@ -213,13 +213,13 @@ namespace WellaFen
             // openInstrumentToolStripMenuItem
             // 
             this.openInstrumentToolStripMenuItem.Name = "openInstrumentToolStripMenuItem";
-            this.openInstrumentToolStripMenuItem.Text = "Open &instrument...";
+            this.openInstrumentToolStripMenuItem.Text = "Open instrument...";
             this.openInstrumentToolStripMenuItem.Click += new System.EventHandler(this.openInstrumentToolStripMenuItem_Click);
             // 
             // saveInstrumentToolStripMenuItem
             // 
             this.saveInstrumentToolStripMenuItem.Name = "saveInstrumentToolStripMenuItem";
-            this.saveInstrumentToolStripMenuItem.Text = "Save ins&trument...";
+            this.saveInstrumentToolStripMenuItem.Text = "Save instrument...";
             this.saveInstrumentToolStripMenuItem.Click += new System.EventHandler(this.saveInstrumentToolStripMenuItem_Click);
             // 
             // fileSeparator2
@@ -229,19 +229,19 @@ namespace WellaFen
             // exportAsYMToolStripMenuItem
             // 
             this.exportAsYMToolStripMenuItem.Name = "exportAsYMToolStripMenuItem";
-            this.exportAsYMToolStripMenuItem.Text = "Export as &YM...";
+            this.exportAsYMToolStripMenuItem.Text = "Export as YM...";
             this.exportAsYMToolStripMenuItem.Click += new System.EventHandler(this.exportAsYMToolStripMenuItem_Click);
             // 
             // exportAsWAVToolStripMenuItem
             // 
             this.exportAsWAVToolStripMenuItem.Name = "exportAsWAVToolStripMenuItem";
-            this.exportAsWAVToolStripMenuItem.Text = "Export as &WAV...";
+            this.exportAsWAVToolStripMenuItem.Text = "Export as WAV...";
             this.exportAsWAVToolStripMenuItem.Click += new System.EventHandler(this.exportAsWAVToolStripMenuItem_Click);
             // 
             // generateAKSSongToolStripMenuItem
             // 
             this.generateAKSSongToolStripMenuItem.Name = "generateAKSSongToolStripMenuItem";
-            this.generateAKSSongToolStripMenuItem.Text = "&Generate binary...";
+            this.generateAKSSongToolStripMenuItem.Text = "Generate binary...";
             this.generateAKSSongToolStripMenuItem.Click += new System.EventHandler(this.generateAKSSongToolStripMenuItem_Click);
             // 
             // fileSeparator3
@@ -251,7 +251,7 @@ namespace WellaFen
             // quitToolStripMenuItem
             // 
             this.quitToolStripMenuItem.Name = "quitToolStripMenuItem";
-            this.quitToolStripMenuItem.Text = "&Quit";
+            this.quitToolStripMenuItem.Text = "Quit";
             this.quitToolStripMenuItem.Click += new System.EventHandler(this.quitToolStripMenuItem_Click);
             // 
             // songToolStripMenuItem
@@ -260,18 +260,18 @@ namespace WellaFen
             this.songInformationToolStripMenuItem,
             this.setupToolStripMenuItem});
             this.songToolStripMenuItem.Name = "songToolStripMenuItem";
-            this.songToolStripMenuItem.Text = "&Song";
+            this.songToolStripMenuItem.Text = "Song";
             // 
             // songInformationToolStripMenuItem
             // 
             this.songInformationToolStripMenuItem.Name = "songInformationToolStripMenuItem";
-            this.songInformationToolStripMenuItem.Text = "Song &information...";
+            this.songInformationToolStripMenuItem.Text = "Song information...";
             this.songInformationToolStripMenuItem.Click += new System.EventHandler(this.songInformationToolStripMenuItem_Click);
             // 
             // setupToolStripMenuItem
             // 
             this.setupToolStripMenuItem.Name = "setupToolStripMenuItem";
-            this.setupToolStripMenuItem.Text = "S&etup...";
+            this.setupToolStripMenuItem.Text = "Setup...";
             this.setupToolStripMenuItem.Click += new System.EventHandler(this.setupToolStripMenuItem_Click);
             // 
             // playToolStripMenuItem
@@ -283,36 +283,36 @@ namespace WellaFen
             this.playPatternFromStartToolStripMenuItem,
             this.stopToolStripMenuItem});
             this.playToolStripMenuItem.Name = "playToolStripMenuItem";
-            this.playToolStripMenuItem.Text = "&Play";
+            this.playToolStripMenuItem.Text = "Play";
             // 
             // playSongToolStripMenuItem
             // 
             this.playSongToolStripMenuItem.Name = "playSongToolStripMenuItem";
-            this.playSongToolStripMenuItem.Text = "Play &song";
+            this.playSongToolStripMenuItem.Text = "Play song";
             this.playSongToolStripMenuItem.Click += new System.EventHandler(this.playSongToolStripMenuItem_Click);
             // 
             // playSongFromStartToolStripMenuItem
             // 
             this.playSongFromStartToolStripMenuItem.Name = "playSongFromStartToolStripMenuItem";
-            this.playSongFromStartToolStripMenuItem.Text = "Play song from s&tart";
+            this.playSongFromStartToolStripMenuItem.Text = "Play song from start";
             this.playSongFromStartToolStripMenuItem.Click += new System.EventHandler(this.playSongFromStartToolStripMenuItem_Click);
             // 
             // playPatternToolStripMenuItem
             // 
             this.playPatternToolStripMenuItem.Name = "playPatternToolStripMenuItem";
-            this.playPatternToolStripMenuItem.Text = "Play &pattern";
+            this.playPatternToolStripMenuItem.Text = "Play pattern";
             this.playPatternToolStripMenuItem.Click += new System.EventHandler(this.playPatternToolStripMenuItem_Click);
             // 
             // playPatternFromStartToolStripMenuItem
             // 
             this.playPatternFromStartToolStripMenuItem.Name = "playPatternFromStartToolStripMenuItem";
-            this.playPatternFromStartToolStripMenuItem.Text = "Play pattern from st&art";
+            this.playPatternFromStartToolStripMenuItem.Text = "Play pattern from start";
             this.playPatternFromStartToolStripMenuItem.Click += new System.EventHandler(this.playPatternFromStartToolStripMenuItem_Click);
             // 
             // stopToolStripMenuItem
             // 
             this.stopToolStripMenuItem.Name = "stopToolStripMenuItem";
-            this.stopToolStripMenuItem.Text = "S&top";
+            this.stopToolStripMenuItem.Text = "Stop";
             this.stopToolStripMenuItem.Click += new System.EventHandler(this.stopToolStripMenuItem_Click);
             // 
             // helpToolStripMenuItem
@@ -320,12 +320,12 @@ namespace WellaFen
             this.helpToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.aboutToolStripMenuItem});
             this.helpToolStripMenuItem.Name = "helpToolStripMenuItem";
-            this.helpToolStripMenuItem.Text = "&Help";
+            this.helpToolStripMenuItem.Text = "Help";
             // 
             // aboutToolStripMenuItem
             // 
             this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
-            this.aboutToolStripMenuItem.Text = "&About...";
+            this.aboutToolStripMenuItem.Text = "About...";
             this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // 
             // mainToolStrip
@@ -409,6 +409,7 @@ namespace WellaFen
             this.addLinkerToolStripButton.Name = "addLinkerToolStripButton";
             this.addLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.addLinkerToolStripButton.Text = "New pattern";
+            this.addLinkerToolStripButton.Click += new System.EventHandler(this.addLinkerToolStripButton_Click);
             // 
             // duplicateLinkerToolStripButton
             // 
@@ -417,6 +418,7 @@ namespace WellaFen
             this.duplicateLinkerToolStripButton.Name = "duplicateLinkerToolStripButton";
             this.duplicateLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.duplicateLinkerToolStripButton.Text = "Duplicate pattern";
+            this.duplicateLinkerToolStripButton.Click += new System.EventHandler(this.duplicateLinkerToolStripButton_Click);
             // 
             // deleteLinkerToolStripButton
             // 
@@ -425,6 +427,7 @@ namespace WellaFen
             this.deleteLinkerToolStripButton.Name = "deleteLinkerToolStripButton";
             this.deleteLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.deleteLinkerToolStripButton.Text = "Delete pattern";
+            this.deleteLinkerToolStripButton.Click += new System.EventHandler(this.deleteLinkerToolStripButton_Click);
             // 
             // moveUpLinkerToolStripButton
             // 
@@ -433,6 +436,7 @@ namespace WellaFen
             this.moveUpLinkerToolStripButton.Name = "moveUpLinkerToolStripButton";
             this.moveUpLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.moveUpLinkerToolStripButton.Text = "Move pattern up";
+            this.moveUpLinkerToolStripButton.Click += new System.EventHandler(this.moveUpLinkerToolStripButton_Click);
             // 
             // moveDownLinkerToolStripButton
             // 
@@ -441,6 +445,7 @@ namespace WellaFen
             this.moveDownLinkerToolStripButton.Name = "moveDownLinkerToolStripButton";
             this.moveDownLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.moveDownLinkerToolStripButton.Text = "Move pattern down";
+            this.moveDownLinkerToolStripButton.Click += new System.EventHandler(this.moveDownLinkerToolStripButton_Click);
             // 
             // viewLinkerToolStripButton
             // 
@@ -449,6 +454,7 @@ namespace WellaFen
             this.viewLinkerToolStripButton.Name = "viewLinkerToolStripButton";
             this.viewLinkerToolStripButton.Size = new System.Drawing.Size(23, 22);
             this.viewLinkerToolStripButton.Text = "Transpositions / height and special track";
+            this.viewLinkerToolStripButton.Click += new System.EventHandler(this.viewLinkerToolStripButton_Click);
             // 
             // instrumentListToolStrip
             // 
@@ -616,6 +622,7 @@ namespace WellaFen
             this.octaveNumericUpDown.Name = "octaveNumericUpDown";
             this.octaveNumericUpDown.Size = new System.Drawing.Size(40, 20);
             this.octaveNumericUpDown.Value = new decimal(new int[] { 3, 0, 0, 0});
+            this.octaveNumericUpDown.ValueChanged += new System.EventHandler(this.octaveNumericUpDown_ValueChanged);
             // 
             // replayFrequencyComboBox
             // 
@@ -714,6 +721,8 @@ namespace WellaFen
             this.linkerDGV.Name = "linkerDGV";
             this.linkerDGV.Size = new System.Drawing.Size(230, 330);
             this.linkerDGV.TabIndex = 1;
+            this.linkerDGV.CellEndEdit += new System.Windows.Forms.DataGridViewCellEventHandler(this.linkerDGV_CellEndEdit);
+            this.linkerDGV.CurrentCellChanged += new System.EventHandler(this.linkerDGV_CurrentCellChanged);
             // 
             // instrumentsListBox
             // 
@@ -723,6 +732,8 @@ namespace WellaFen
             this.instrumentsListBox.Name = "instrumentsListBox";
             this.instrumentsListBox.Size = new System.Drawing.Size(230, 160);
             this.instrumentsListBox.TabIndex = 2;
+            this.instrumentsListBox.SelectedIndexChanged += new System.EventHandler(this.instrumentsListBox_SelectedIndexChanged);
+            this.instrumentsListBox.Enter += new System.EventHandler(this.instrumentsListBox_Enter);
             this.instrumentListToolStrip.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             // 
             // tabControlMain
@@ -819,6 +830,7 @@ namespace WellaFen
             this.myPatternViewerComponent.Name = "myPatternViewerComponent";
             this.myPatternViewerComponent.Size = new System.Drawing.Size(560, 505);
             this.myPatternViewerComponent.TabIndex = 0;
+            this.myPatternViewerComponent.EventNewOctave += new WellaFen.PatternViewerComponent.DelegateNewOctave(this.SetOctave);
             this.myPatternViewerComponent.EventNewEditStep += new WellaFen.PatternViewerComponent.DelegateNewEditStep(this.EventNewEditStep_From_PatternViewer);
             this.myPatternViewerComponent.EventNewInstrument += new WellaFen.PatternViewerComponent.DelegateNewInstrument(this.SetInstrument);
             this.myPatternViewerComponent.EventPlayLine += new WellaFen.PatternViewerComponent.DelegatePlayLine(this.PatternViewerEventPlayLine);
