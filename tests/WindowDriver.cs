@@ -186,12 +186,17 @@ namespace WellaFen.Tests
             timer.Dispose();
             Application.ThreadException -= RecordException;
             if (!Window.IsDisposed)
+            {
+                // What the window does when it closes: the player stops, the devices close.
+                Call("Quit_Prepare");
                 Window.Dispose();
+            }
             Application.DoEvents();
             // The program has one window for its whole run: its handlers stay on the player's static
             // events, and are taken off here for the next window and tests.
             foreach (string playerEvent in new[] { "EventPlayerLineSpeedChanged", "EventPlayerVolumesAndNoisesChanged" })
                 typeof(Player).GetField(playerEvent, Members).SetValue(null, null);
+            typeof(MidiIn.MidiInDevice).GetField("EventMidiInNoteReceived", Members).SetValue(null, null);
             Assert.Empty(unexpected);
         }
     }

@@ -3,6 +3,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using MidiIn;
 using WellaFen.Components;
 
 namespace WellaFen
@@ -75,12 +76,18 @@ namespace WellaFen
             // The configuration only sets the player's values: they take effect with Initialize.
             loadConfigurationFile();
             Player.Initialize(Song.Song_NbChannels);
+            SetupForm.CreateMidiInDevicesList();
+            if (Player.output == Player.outputEnum.CPCBooster)
+            {
+                SerialCommunication.Create(Player.CPCBoosterComPort);
+            }
 
             myDelegateNewLineAndPatternFromPlayer = new DelegateNewLineAndPatternFromPlayer(SetNewLineAndPatternFromPlayer);
             myDelegateNewSpeedFromPlayer = new DelegateNewSpeedFromPlayer(SetSpeedFromPlayer);
             myDelegateNewPatternForLinker = new DelegateNewPatternForLinker(GotoPatternForLinker);
             Player.EventPlayerLineSpeedChanged += new Player.DelegatePlayerLineSpeedChanged(EventPlayerLineSpeedChanged);
             Player.EventPlayerVolumesAndNoisesChanged += new Player.DelegatePlayerVolumesAndNoisesChanged(EventPlayerVolumesAndNoisesChanged);
+            MidiInDevice.EventMidiInNoteReceived += new MidiInDevice.MidiInNoteReceived(MidiInDevice_EventMidiInNoteReceived);
 
             LinkerDGV_Initialize();
 
@@ -95,6 +102,39 @@ namespace WellaFen
             SetOctave(Song.Song_DefaultOctave);
             tabControlMain_Resize(tabControlMain, EventArgs.Empty);
             patternViewerOptionsComponentReposition();
+        }
+
+        /// <summary>
+        /// The MIDI device saved in the configuration opens once the window exists, since its
+        /// notes are handed to the window.
+        /// </summary>
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            if (ConfigurationFile.MidiInDeviceNumber != null)
+            {
+                MidiInDevice.OpenMidiInDevice(ConfigurationFile.MidiInDeviceNumber.Value);
+            }
+        }
+
+        /// <summary>
+        /// A note from the MIDI device (on its driver's thread) is written or played by the pattern
+        /// viewer when it has the focus, else played by the instrument test, on the window's thread.
+        /// </summary>
+        private void MidiInDevice_EventMidiInNoteReceived(int noNote, int? volume)
+        {
+            BeginInvoke(new MidiInDevice.MidiInNoteReceived(ReceiveNoteFromMidiIn), noNote, volume);
+        }
+
+        private void ReceiveNoteFromMidiIn(int noNote, int? volume)
+        {
+            if (focusedElement == FocusedElement.PatternViewer)
+            {
+                myPatternViewerComponent.ReceiveNoteFromMidiIn(noNote, volume);
+            }
+            else
+            {
+                InstrumentPlayNote(noNote, volume);
+            }
         }
 
         /// <summary>
