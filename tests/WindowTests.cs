@@ -169,8 +169,10 @@ namespace WellaFen.Tests
                 Assert.Equal(new object[] { "Tune", "Someone", 2000000 }, new object[] { driver.Song.Name, driver.Song.Author, driver.Song.MasterFrequency });
                 Assert.Equal(2000000, Player.MasterFrequency);
                 Assert.Equal("WellaFen - Tune *", driver.Window.Text);
+                driver.WhenDialog(WindowDriver.Message(DialogResult.OK));
+                driver.Click("newToolStripMenuItem");
+                Assert.Equal(1000000, Player.MasterFrequency);
             });
-            Player.SetNewMasterFrequency(1000000);
         }
 
         [Fact]

@@ -195,6 +195,8 @@ namespace WellaFen
         private void InitializeControlsForSong()
         {
             mySong.EventModifiedFlagChanged += new Song.DelegateModifiedFlagChanged(mySong_EventModifiedFlagChanged);
+            // The player plays the song at its master clock.
+            Player.SetNewMasterFrequency(mySong.MasterFrequency);
 
             currentPattern = 0;
             myPatternViewerComponent.Initialize(mySong);

@@ -458,6 +458,7 @@ namespace WellaFen
             // 
             // instrumentListToolStrip
             // 
+            this.instrumentListToolStrip.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             this.instrumentListToolStrip.Dock = System.Windows.Forms.DockStyle.None;
             this.instrumentListToolStrip.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
             this.instrumentListToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
@@ -734,7 +735,6 @@ namespace WellaFen
             this.instrumentsListBox.TabIndex = 2;
             this.instrumentsListBox.SelectedIndexChanged += new System.EventHandler(this.instrumentsListBox_SelectedIndexChanged);
             this.instrumentsListBox.Enter += new System.EventHandler(this.instrumentsListBox_Enter);
-            this.instrumentListToolStrip.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
             // 
             // tabControlMain
             // 
