@@ -98,14 +98,8 @@ namespace IntervalHexaDataGridViewComponent
             {
                 ColumnParameters parameters = _columnsParameters[e.ColumnIndex];
                 DataGridViewCell cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
-                string text = Convert.ToString(cell.Value).Trim();
-                bool negative = text.StartsWith("-");
                 int value;
-                if (Int32.TryParse(negative ? text.Substring(1) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value))
-                {
-                    value = negative ? -value : value;
-                }
-                else
+                if (!TryParseHexa(Convert.ToString(cell.Value), out value))
                 {
                     value = parameters.defaultValue;
                 }
@@ -114,6 +108,22 @@ namespace IntervalHexaDataGridViewComponent
                 cell.Value = (value < 0) ? "-" + digits : digits;
             }
             base.OnCellEndEdit(e);
+        }
+
+        /// <summary>The number a cell shows; 0 when it shows none.</summary>
+        public int GetCellNumber(int row, int column)
+        {
+            int value;
+            return TryParseHexa(Convert.ToString(Rows[row].Cells[column].Value), out value) ? value : 0;
+        }
+
+        private static bool TryParseHexa(string text, out int value)
+        {
+            text = text.Trim();
+            bool negative = text.StartsWith("-");
+            bool parsed = Int32.TryParse(negative ? text.Substring(1) : text, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out value);
+            value = negative ? -value : value;
+            return parsed;
         }
         #endregion
 

@@ -279,7 +279,7 @@ namespace WellaFen
         private void linkerDGV_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
             int pattern = e.RowIndex;
-            int value = HexaStringToInt(Convert.ToString(linkerDGV.Rows[pattern].Cells[e.ColumnIndex].Value));
+            int value = linkerDGV.GetCellNumber(pattern, e.ColumnIndex);
             switch ((LinkerDGVColumnsName)e.ColumnIndex)
             {
                 case LinkerDGVColumnsName.Track1:
@@ -393,18 +393,6 @@ namespace WellaFen
         private string IntToHexa3DigitsString(int value)
         {
             return value.ToString("X3");
-        }
-
-        /// <summary>The reverse of the above: hex digits, with a leading '-' when negative; 0 when no number.</summary>
-        private int HexaStringToInt(string text)
-        {
-            int value;
-            bool negative = text.StartsWith("-");
-            if (!int.TryParse(negative ? text.Substring(1) : text, System.Globalization.NumberStyles.HexNumber, null, out value))
-            {
-                value = 0;
-            }
-            return negative ? -value : value;
         }
         #endregion
 
