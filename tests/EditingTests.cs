@@ -193,6 +193,7 @@ namespace WellaFen.Tests
             made.FileName = song;
             SaveSong.SaveSongFile(made);
             List<string> messages = new List<string>();
+            bool buttonsWhole = false;
             WindowDriver.Run(driver =>
             {
                 driver.Call("LoadSong_Action", song);
@@ -201,7 +202,12 @@ namespace WellaFen.Tests
                 driver.WhenDialog(WindowDriver.Message(DialogResult.OK, messages));
                 driver.Click("exportAsYMToolStripMenuItem");
                 driver.WhenDialog(WindowDriver.File(wav));
-                driver.WhenDialog(dialog => WindowDriver.Press(dialog, "OKButton"));
+                driver.WhenDialog(dialog =>
+                {
+                    // Its buttons are whole in the dialog, where a user can click them.
+                    buttonsWhole = new[] { "OKButton", "cancelButton" }.All(button => dialog.ClientRectangle.Contains(WindowDriver.Get<Button>(dialog, button).Bounds));
+                    WindowDriver.Press(dialog, "OKButton");
+                });
                 driver.WhenDialog(WindowDriver.Message(DialogResult.OK, messages));
                 driver.Click("exportAsWAVToolStripMenuItem");
                 driver.WhenDialog(WindowDriver.File(bin));
@@ -211,6 +217,7 @@ namespace WellaFen.Tests
             });
 
             Assert.Equal(new[] { "Export as YM: YM export successful. Nb iterations : 9.", "Export as WAV: WAV export successful.", "Export as binary: Song successfully exported." }, messages);
+            Assert.True(buttonsWhole);
             Assert.Equal("YM6!", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(ym), 0, 4));
             // Nine frames at 50 Hz: 882 samples each, of two bytes at least.
             Assert.True(new FileInfo(wav).Length > 44 + 9 * 882 * 2);

@@ -35,7 +35,9 @@ namespace WellaFen.Tests
         [Fact]
         public void FileMenuOpensSavesAndStartsSongs()
         {
-            string opened = SavedSong("window-open.aks");
+            // Opened from another folder than the working one, where Save must not write.
+            Directory.CreateDirectory(TestSongs.TempPath("opened"));
+            string opened = SavedSong(Path.Combine("opened", "window-open.aks"));
             string savedAs = TestSongs.TempPath("window-saved-as.aks");
             File.Delete(savedAs);
             WindowDriver.Run(driver =>
@@ -55,6 +57,7 @@ namespace WellaFen.Tests
                 driver.WhenDialog(WindowDriver.File(savedAs));
                 driver.Click("saveAsToolStripMenuItem");
                 Assert.Equal(2, LoadSong.LoadSongFile(savedAs).Length);
+                Assert.Equal("WellaFen - Untitled (window-saved-as.aks)", driver.Window.Text);
 
                 driver.Get<ComboBox>("replayFrequencyComboBox").SelectedIndex = 2;
                 List<string> messages = new List<string>();
@@ -127,7 +130,7 @@ namespace WellaFen.Tests
                 Drop(SavedSong("window-dropped.aks"));
                 Assert.Equal("Tester", driver.Song.Author);
                 Drop(SksFile.Song().Save("window-dropped.sks"));
-                Assert.Equal("window-dropped.aks", driver.Song.FileName);
+                Assert.Equal(TestSongs.TempPath("window-dropped.aks"), driver.Song.FileName);
                 Assert.Equal(new[] { "01 Soft", "02 Hard" }, driver.Get<ListBox>("instrumentsListBox").Items.Cast<string>());
                 Drop(instrumentFile);
                 Assert.True(driver.Song.GetInstrument(1).GetIsHard(0));

@@ -199,6 +199,9 @@ namespace WellaFen
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cancelButton;
+            // The caption comes before the client size: without a control box, Mono keeps the
+            // window's size, not its client size, when a caption is added later, cutting the buttons.
+            this.Text = "Export as WAV";
             this.ClientSize = new System.Drawing.Size(269, 197);
             this.ControlBox = false;
             this.Controls.Add(this.exportProgressBar);
@@ -215,7 +218,6 @@ namespace WellaFen
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "Export as WAV";
             this.Load += new System.EventHandler(this.ExportAsWAVSetupForm_Load);
             this.sampleRategroupBox.ResumeLayout(false);
             this.sampleRategroupBox.PerformLayout();

@@ -356,6 +356,7 @@ namespace WellaFen
                 }
             }
             SaveSong.SaveSongFile(mySong);
+            UpdateFormCaption();
         }
 
         private void SaveSongAs_Action()
@@ -367,6 +368,7 @@ namespace WellaFen
             {
                 mySong.FileName = saveSongAsDialog.FileName;
                 SaveSong.SaveSongFile(mySong);
+                UpdateFormCaption();
             }
         }
 
@@ -436,7 +438,7 @@ namespace WellaFen
 
                         string noPathFileName = Path.GetFileName(pathAndFileName);
                         // A file imported as SKS is renamed with the .aks extension, so "tune.sks"
-                        // becomes "tune.aks". The directory is dropped in both branches.
+                        // becomes "tune.aks". The directory is kept in both branches.
                         index = noPathFileName.ToUpper().LastIndexOf(".SKS");
 
                         if (index >= 0)
@@ -447,6 +449,7 @@ namespace WellaFen
                         {
                             mySong.FileName = noPathFileName;
                         }
+                        mySong.FileName = Path.Combine(Path.GetDirectoryName(pathAndFileName), mySong.FileName);
 
                         // Ensures at least two instruments exist. The instrument list box shows
                         // instrument n at row n - 1, so instrument 1 must be present.
