@@ -109,10 +109,35 @@ namespace WellaFen.Tests
                 linker.CurrentCell = linker.Rows[4].Cells[1];
                 driver.Click("addLinkerToolStripButton");
                 Assert.Equal(new[] { 2, 3 }, new[] { driver.Song.LoopStart, driver.Song.LoopEnd });
-                // Removed before the loop: both ends move up.
-                linker.CurrentCell = linker.Rows[0].Cells[1];
+                // Removed just before the loop: both ends move up, and the removed row's place stays current.
+                linker.CurrentCell = linker.Rows[1].Cells[1];
                 driver.Click("deleteLinkerToolStripButton");
-                Assert.Equal(new[] { 5, 1, 2 }, new[] { driver.Song.Length, driver.Song.LoopStart, driver.Song.LoopEnd });
+                Assert.Equal(new[] { 5, 1, 2, 1 }, new[] { driver.Song.Length, driver.Song.LoopStart, driver.Song.LoopEnd, linker.CurrentCell.RowIndex });
+            });
+        }
+
+        [Fact]
+        public void TheLinkerEndsAnEditBeforeRebuildingItsRowsAndKeepsAPattern()
+        {
+            WindowDriver.Run(driver =>
+            {
+                DataGridView linker = driver.Get<DataGridView>("linkerDGV");
+                // The context menu can't delete the only pattern, as the tool strip can't.
+                Assert.False(linker.ContextMenu.MenuItems[5].Enabled);
+                driver.Click("addLinkerToolStripButton");
+                Assert.True(linker.ContextMenu.MenuItems[5].Enabled);
+
+                // A cell still being edited is written to its pattern before the rows move.
+                linker.CurrentCell = linker.Rows[0].Cells[1];
+                linker.BeginEdit(true);
+                linker.EditingControl.Text = "7";
+                driver.Click("moveDownLinkerToolStripButton");
+                Assert.Equal(new[] { 7, 1 }, new[] { driver.Song.GetTrackNumber(1, 1), linker.CurrentCell.RowIndex });
+
+                linker.BeginEdit(true);
+                driver.WhenDialog(WindowDriver.Message(DialogResult.OK));
+                driver.Click("newToolStripMenuItem");
+                Assert.Equal(1, linker.RowCount);
             });
         }
 

@@ -725,6 +725,8 @@ ConfigurationFile.PatternViewerColorList = myPatternViewerComponent.getElementsC
             this.deleteLinkerToolStripButton.Enabled = (mySong.Length > 1);
             this.moveUpLinkerToolStripButton.Enabled = (currentPattern != 0);
             this.moveDownLinkerToolStripButton.Enabled = (currentPattern < (mySong.Length - 1));
+            // The context menu's Delete Pattern keeps the same rule.
+            this.dgvContextMenu.MenuItems[5].Enabled = this.deleteLinkerToolStripButton.Enabled;
         }
 
         public void LinkerDGV_Populate()

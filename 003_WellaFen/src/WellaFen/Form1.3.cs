@@ -61,6 +61,8 @@ namespace WellaFen
 
         public void linkerDGV_AddTrack_Action()
         {
+            // A cell being edited is written first, as leaving it would.
+            linkerDGV.EndEdit();
             //inserts a new track - clone of the current one.
             mySong.InsertClonedPattern(currentPattern);
             // The grid row goes in at the same index as the song insert, keeping rows aligned with
@@ -77,10 +79,15 @@ namespace WellaFen
 
         public void linkerDGV_DeleteTrack_Action()
         {
+            // A cell being edited is written first, as leaving it would.
+            linkerDGV.EndEdit();
             //deletes the current track.
             mySong.DeletePattern(currentPattern);
             // The grid row is removed at the same index so rows stay aligned with the song.
             LinkerDGV_RemoveRow(currentPattern);
+            // Mono's grid makes the next row current before it removes the row, so the change
+            // told the row's old index: the current row is read again now that it is in place.
+            linkerDGV_CurrentCellChanged(linkerDGV, System.EventArgs.Empty);
 
             linkerDGV_CheckStartEndLoop_TracksRemoved();
 
@@ -92,6 +99,8 @@ namespace WellaFen
 
         public void linkerDGV_NewTrack_Action()
         {
+            // A cell being edited is written first, as leaving it would.
+            linkerDGV.EndEdit();
             // Any exception here is reported as running out of tracks. currentPattern is only
             // incremented once both inserts have succeeded.
             try
@@ -159,6 +168,8 @@ namespace WellaFen
 
         public void linkerDGV_MoveUpTrack_Action()
         {
+            // A cell being edited is written first, as leaving it would.
+            linkerDGV.EndEdit();
             // If not the first, do
             if (currentPattern > 0)
             {
@@ -193,6 +204,8 @@ namespace WellaFen
 
         public void linkerDGV_MoveDownTrack_Action()
         {
+            // A cell being edited is written first, as leaving it would.
+            linkerDGV.EndEdit();
             // If not the last, do
             if (currentPattern < (mySong.Length - 1))
             {

@@ -386,6 +386,8 @@ namespace WellaFen
         private void LoadSong_Action(string pathAndFileName)
         {
             Player.StopPlaying();
+            // A linker cell being edited is written to the current song first, as leaving it would.
+            linkerDGV.EndEdit();
 
             bool continueAction = true;
             // Loading over a modified song needs confirmation, and Cancel keeps the current song.
@@ -642,6 +644,8 @@ namespace WellaFen
         /// </summary>
         private void NewSong_Action()
         {
+            // As in LoadSong_Action, a linker cell being edited is written first.
+            linkerDGV.EndEdit();
             bool continueAction = true;
             if (mySong.Modified)
             {
