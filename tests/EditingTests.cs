@@ -177,6 +177,58 @@ namespace WellaFen.Tests
         }
 
         [Fact]
+        public void ValuesTypedInTheInstrumentRowsAreWrittenEditAfterEdit()
+        {
+            WindowDriver.Run(driver =>
+            {
+                driver.Get<TabControl>("tabControlMain").SelectedIndex = 1;
+                WellaFen.Components.RowComponent pitch = driver.Get<WellaFen.Components.RowComponent>("soundPitchRowComponent");
+                TextBox editor = WindowDriver.Get<TextBox>(pitch, "myTextBox");
+                pitch.Focus();
+                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(pitch, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                int first = WellaFen.Components.RowComponent.CursorIndex;
+                // A digit opens the row's editor with that digit typed; Return writes it and gives the
+                // keys back to the row, where Right moves on.
+                foreach (Keys key in new[] { Keys.C, Keys.D5 })
+                {
+                    WindowDriver.Key(pitch, key);
+                    WindowDriver.Key(editor, Keys.Return);
+                    Assert.True(pitch.Focused);
+                    WindowDriver.Key(pitch, Keys.Right);
+                }
+                Assert.Equal(new[] { 0xC, 5 }, new[] { driver.Song.GetInstrument(1).GetSoundPitch(first), driver.Song.GetInstrument(1).GetSoundPitch(first + 1) });
+            });
+        }
+
+        [Fact]
+        public void NumberBoxesKeepWhatIsTypedWhenLeftAndTheLinkerItsCell()
+        {
+            WindowDriver.Run(driver =>
+            {
+                driver.Get<TabControl>("tabControlMain").SelectedIndex = 1;
+                NumericUpDown instrumentSpeed = driver.Get<NumericUpDown>("instrumentSpeedNumericUpDown");
+                TextBox name = driver.Get<TextBox>("instrumentNameTextBox");
+                instrumentSpeed.Focus();
+                instrumentSpeed.Text = "5";
+                name.Focus();
+                Assert.Equal(5, driver.Song.GetInstrument(1).Speed);
+                // A box left empty shows its value again.
+                instrumentSpeed.Focus();
+                instrumentSpeed.Text = "";
+                name.Focus();
+                Assert.Equal("5", instrumentSpeed.Text);
+
+                // A key that would move past the last shown column keeps the linker's current cell.
+                DataGridView linker = driver.Get<DataGridView>("linkerDGV");
+                linker.Focus();
+                linker.CurrentCell = linker.Rows[0].Cells[1];
+                WindowDriver.Key(linker, Keys.End);
+                Assert.NotNull(linker.CurrentCell);
+            });
+        }
+
+        [Fact]
         public void PlayingSoundsTheSongAndTheViewerFollowsIt()
         {
             string record = TestSongs.TempPath("window-played.pcm");

@@ -223,5 +223,20 @@ namespace IntervalHexaDataGridViewComponent
             _pointedRow = HitTest(e.X, e.Y).RowIndex;
             base.OnMouseDown(e);
         }
+
+        /// <summary>
+        /// Mono's grid lets a key (End, Right, Tab) move the current cell onto the hidden columns
+        /// past the last shown one, which leaves no current cell: the cell then stays where it was.
+        /// </summary>
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            DataGridViewCell cell = CurrentCell;
+            bool processed = base.ProcessDataGridViewKey(e);
+            if (CurrentCell == null && cell != null)
+            {
+                CurrentCell = cell;
+            }
+            return processed;
+        }
     }
 }

@@ -424,5 +424,24 @@ namespace WellaFen
             SetOctave((int)octaveNumericUpDown.Value - 1);
         }
         #endregion
+
+        #region number boxes
+        /// <summary>
+        /// Windows Forms' NumericUpDown stores a value typed in it when the box is left. Mono's
+        /// misses the first key typed after the box wrote its own text, then keeps the text alone:
+        /// the text shown is stored here when the box is left, and one that is no number gives way
+        /// to the value again.
+        /// </summary>
+        private void numericUpDown_Leave(object sender, EventArgs e)
+        {
+            NumericUpDown box = (NumericUpDown)sender;
+            int typedValue;
+            if (int.TryParse(box.Text, box.Hexadecimal ? System.Globalization.NumberStyles.HexNumber : System.Globalization.NumberStyles.Integer, null, out typedValue))
+            {
+                box.Value = Math.Min(Math.Max(typedValue, box.Minimum), box.Maximum);
+            }
+            box.Text = box.Hexadecimal ? ((int)box.Value).ToString("X") : box.Value.ToString();
+        }
+        #endregion
     }
 }

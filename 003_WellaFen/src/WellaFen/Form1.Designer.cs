@@ -604,6 +604,7 @@ namespace WellaFen
             this.speedNumericUpDown.Size = new System.Drawing.Size(45, 20);
             this.speedNumericUpDown.Value = new decimal(new int[] { 6, 0, 0, 0});
             this.speedNumericUpDown.ValueChanged += new System.EventHandler(this.speedNumericUpDown_ValueChanged);
+            this.speedNumericUpDown.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // editStepNumericUpDown
             // 
@@ -614,6 +615,7 @@ namespace WellaFen
             this.editStepNumericUpDown.Size = new System.Drawing.Size(40, 20);
             this.editStepNumericUpDown.Value = new decimal(new int[] { 1, 0, 0, 0});
             this.editStepNumericUpDown.ValueChanged += new System.EventHandler(this.editStepNumericUpDown_ValueChanged);
+            this.editStepNumericUpDown.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // octaveNumericUpDown
             // 
@@ -624,6 +626,7 @@ namespace WellaFen
             this.octaveNumericUpDown.Size = new System.Drawing.Size(40, 20);
             this.octaveNumericUpDown.Value = new decimal(new int[] { 3, 0, 0, 0});
             this.octaveNumericUpDown.ValueChanged += new System.EventHandler(this.octaveNumericUpDown_ValueChanged);
+            this.octaveNumericUpDown.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // replayFrequencyComboBox
             // 
@@ -887,6 +890,7 @@ namespace WellaFen
             this.instrumentSpeedNumericUpDown.Size = new System.Drawing.Size(45, 20);
             this.instrumentSpeedNumericUpDown.Value = new decimal(new int[] { 0, 0, 0, 0});
             this.instrumentSpeedNumericUpDown.ValueChanged += new System.EventHandler(this.instrumentSpeedNumericUpDown_ValueChanged);
+            this.instrumentSpeedNumericUpDown.Leave += new System.EventHandler(this.numericUpDown_Leave);
             // 
             // instrumentRetrigCheckBox
             // 

@@ -352,6 +352,8 @@ namespace WellaFen.Components
         {
             SetStyle(ControlStyles.UserPaint, true);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+            //The row keeps the focus itself: as a container, Mono would hand it back to the hidden textbox.
+            SetStyle(ControlStyles.ContainerControl, false);
             gridPen = new Pen(_gridColor);
             textBrush = new SolidBrush(ForeColor);
             textDisabledBrush = new SolidBrush(_textDisabledColor);
@@ -720,10 +722,10 @@ namespace WellaFen.Components
             value = GetValueFromKey(e.KeyCode);
             if (e.Modifiers == Keys.None && value >= 0 && GetIndexState(_cursorIndex) == true)
             {
-                //we just type on the previous textbox which has the focus.and we forward to the new textbox
+                //the key opens the textbox and is typed in it, over the value shown.
                 ShowTextBox();
                 String strkey = new string((char)value, 1).ToLower();
-                SendKeys.Send(strkey);
+                myTextBox.SelectedText = strkey;
             }
             else
             {
@@ -799,11 +801,12 @@ namespace WellaFen.Components
         {
             int index = _cursorIndex - _firstIndexDisplayed;
             myTextBox.Location = new System.Drawing.Point(index * _columnWidth + 1 + _marginX, _offsetTextY + 1);
-            myTextBox.Text = _valuesList[index].ToString();
+            myTextBox.Text = IntToHexaString(_valuesList[index]);
             myTextBox.Width = _columnWidth - 1 - 2 * _marginX;
             _isTextBoxVisible = true;
             myTextBox.Show();
             myTextBox.Focus();
+            myTextBox.SelectAll();
         }
 
         public void ValidateAndCloseTextBox()
