@@ -78,8 +78,7 @@ namespace WellaFen.Tests
 
                 // The context menu sets the loop on the row the mouse points at.
                 System.Drawing.Rectangle row = linker.GetRowDisplayRectangle(1, false);
-                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(linker, new object[] { new MouseEventArgs(MouseButtons.Right, 1, row.X + 5, row.Y + 5, 0) });
+                WindowDriver.Mouse(linker, "OnMouseDown", MouseButtons.Right, row.X + 5, row.Y + 5);
                 linker.ContextMenu.MenuItems[0].PerformClick();
                 Assert.Equal(new[] { 1, 1 }, new[] { driver.Song.LoopStart, driver.Song.LoopEnd });
 
@@ -164,8 +163,7 @@ namespace WellaFen.Tests
                 WindowDriver.Key(envelope, Keys.Subtract);
                 Assert.Equal(13, driver.Song.GetInstrument(1).GetVolume(1));
                 WellaFen.Components.InstrumentLineIndexComponent strip = driver.Get<WellaFen.Components.InstrumentLineIndexComponent>("instrumentLineIndexComponent");
-                typeof(Control).GetMethod("OnMouseUp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(strip, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 3 * 20 + 5, 5, 0) });
+                WindowDriver.Mouse(strip, "OnMouseUp", MouseButtons.Right, 3 * 20 + 5, 5);
                 Assert.Equal(3, driver.Song.GetInstrument(1).LoopEnd);
                 driver.Click("duplicateColumnToolStripButton");
                 Assert.Equal(new[] { 13, 13, 4 }, new[] { driver.Song.GetInstrument(1).GetVolume(1), driver.Song.GetInstrument(1).GetVolume(2), driver.Song.GetInstrument(1).LoopEnd });
@@ -185,8 +183,7 @@ namespace WellaFen.Tests
                 WellaFen.Components.RowComponent pitch = driver.Get<WellaFen.Components.RowComponent>("soundPitchRowComponent");
                 TextBox editor = WindowDriver.Get<TextBox>(pitch, "myTextBox");
                 pitch.Focus();
-                typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                    .Invoke(pitch, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+                WindowDriver.Mouse(pitch, "OnMouseDown", MouseButtons.Left, 5, 5);
                 int first = WellaFen.Components.RowComponent.CursorIndex;
                 // A digit opens the row's editor with that digit typed; Return writes it and gives the
                 // keys back to the row, where Right moves on.

@@ -105,6 +105,12 @@ namespace WellaFen.Tests
             Application.DoEvents();
         }
 
+        /// <summary>A mouse button pressed ("OnMouseDown") or released ("OnMouseUp") at a point of the control.</summary>
+        public static void Mouse(Control control, string handler, MouseButtons button, int x, int y)
+        {
+            typeof(Control).GetMethod(handler, Members).Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
+        }
+
         /// <summary>Lets the window work for a while, as it does between a user's actions.</summary>
         public static void Pump(int milliseconds)
         {
