@@ -36,6 +36,22 @@ namespace WellaFen.Tests
         }
 
         [Fact]
+        public void WritesAZeroSpecialEventInTheLongForm()
+        {
+            // A compact event byte holding 0 would read as the long form's marker.
+            int[] sizes = new int[3];
+            int[] values = { 0, 1, 64 };
+            for (int i = 0; i < values.Length; i++)
+            {
+                Song song = new Song(true, true);
+                song.SetSpecialCell(0, 0, new SpecialCell((int)SpecialCell.EffectList.SPL, values[i]));
+                sizes[i] = GenerateSongClass.GenerateSong(song, 0x4000, false).Count;
+            }
+            Assert.Equal(sizes[1] + 1, sizes[0]);
+            Assert.Equal(sizes[2], sizes[0]);
+        }
+
+        [Fact]
         public void PrintsHelpWithoutArgumentsAndNothingForAMissingSong()
         {
             Assert.Contains("Use : AKSToBIN", TestSongs.RunMain("AKSToBIN"));

@@ -80,9 +80,7 @@ namespace AKSToBIN
                     Console.WriteLine("Invalid generation address. Using default value.");
                     generationAddress = GENERATE_DEFAULT_ADDRESS;
                 }
-                // Only the upper bound is checked: a negative decimal such as "-a -5" parses and
-                // is accepted.
-                if (generationAddress > 0xffff)
+                if ((generationAddress < 0) || (generationAddress > 0xffff))
                 {
                     Console.WriteLine("Please enter an address from 0 to 65535 (0xffff).");
                     return;
@@ -104,10 +102,10 @@ namespace AKSToBIN
             }
             else
             {
-                // Replaces only the text after the last dot, e.g. "tune.aks" becomes "tune.bin"; a
-                // dot inside a folder name with no file extension would cut the path there.
+                // Replaces only the text after the last dot of the file name, e.g. "tune.aks" becomes
+                // "tune.bin"; a dot inside a folder name is not an extension.
                 int extensionIndex = inputSongPath.LastIndexOf('.');
-                if (extensionIndex < 0)
+                if (extensionIndex <= inputSongPath.LastIndexOfAny(new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar }))
                 {
                     outputSongPath = inputSongPath + "." + BINARY_SONG_EXTENSION;
                 }

@@ -349,7 +349,8 @@ namespace WellaFen
                                 eventDelta = 0;
                             }
                             int eventValue = tempSpecialTrack.GetSpecialCell(sizeEnum).Value;
-                            if (eventValue <= 63)
+                            // A value of 0 takes the long form: its compact byte would be the escape marker.
+                            if ((eventValue > 0) && (eventValue <= 63))
                             {
                                 outputTemp32768.Add((byte)((eventValue << 2) + (eventDelta << 1) + 1));
                                 outputOffsetPointer++;
