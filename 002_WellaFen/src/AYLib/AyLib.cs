@@ -88,9 +88,6 @@ namespace AYLib {
 
 			SetOutput(chipFrequency, outputFrequency, playerFrequency, bitRate, nbChannels);
 
-			// This must run after SetOutput, because the volume table is divided by periodRatio
-			// and sized from BitRate and NbChannels.
-			GenerateVolumes();
 			GenerateHardwareCurves();
 
 			registersQueue = new Queue<byte[]>(REGISTERS_QUEUE_MAX_CAPACITY);
@@ -134,6 +131,9 @@ namespace AYLib {
 				playerPeriod = outputFrequency / playerFrequency - 1;
 				if (playerPeriod < 1)
 					playerPeriod = 1;
+
+				// The volume table is divided by periodRatio and sized from BitRate and NbChannels.
+				GenerateVolumes();
 			}
 		}
 

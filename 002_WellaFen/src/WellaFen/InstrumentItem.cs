@@ -193,7 +193,7 @@ namespace WellaFen
             {
                 if (Volume == 0 && Noise == 0 && Pitch == 0 && HardwareEnvelope == 0 &&
                     SoundFrequency == 0 && SoundArpeggio == 0 && SoundPitch == 0 && LinkValue == 0 && Shift == 0 &&
-                    HardwareFrequency == 0 && HardwareArpeggio == 0)
+                    HardwareFrequency == 0 && HardwareArpeggio == 0 && HardwarePitch == 0)
                 {
                     bIsEmpty = true;
                 }
