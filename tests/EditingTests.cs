@@ -167,6 +167,12 @@ namespace WellaFen.Tests
                 Assert.Equal(3, driver.Song.GetInstrument(1).LoopEnd);
                 driver.Click("duplicateColumnToolStripButton");
                 Assert.Equal(new[] { 13, 13, 4 }, new[] { driver.Song.GetInstrument(1).GetVolume(1), driver.Song.GetInstrument(1).GetVolume(2), driver.Song.GetInstrument(1).LoopEnd });
+                // Spreading copies the cursor's line into the rest of the loop.
+                WindowDriver.Key(envelope, Keys.Right);
+                WindowDriver.Key(envelope, Keys.Subtract);
+                envelope.Focus();
+                driver.Click("spreadItemsToolStripButton");
+                Assert.Equal(new[] { 13, 12, 12, 12 }, Enumerable.Range(1, 4).Select(i => driver.Song.GetInstrument(1).GetVolume(i)));
 
                 driver.WhenDialog(WindowDriver.Message(DialogResult.OK));
                 driver.Click("InstrumentListToolStripClear");

@@ -39,9 +39,9 @@ namespace STKToAKS
                     {
                         // Without an explicit output name, the text after the last dot is
                         // replaced: "tune.sks" becomes "tune.aks", and "tune" becomes "tune.aks".
-                        // A dot inside a directory name is also taken as the extension dot.
+                        // A dot inside a directory name is not an extension.
                         int tmpPosition = args[0].LastIndexOf('.');
-                        if (tmpPosition < 0)
+                        if (tmpPosition <= args[0].LastIndexOfAny(new char[] { System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar }))
                         {
                             filename = args[0] + "." + WELLAFEN_SONG_EXTENSION;
                         }

@@ -252,7 +252,8 @@ namespace WellaFen
                 return;
 
             index = CheckIndex(index);
-            int i = 0;
+            // The chosen line, then each line just written, is copied into the next one.
+            int i = index - 1;
             for (int j = index; j <= _loopEnd; j++)
             {
                 if (fieldName == InstrumentItem.fieldsName.Volume)

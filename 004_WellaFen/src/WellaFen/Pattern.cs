@@ -76,7 +76,7 @@ namespace WellaFen
         }
 
         /// <summary>
-        /// On an invalid channel this returns track 1's number, not a transposition.
+        /// On an invalid channel this falls back to channel 1's transposition.
         /// </summary>
         public int GetTransposition(int noChannel)
         {
@@ -90,7 +90,7 @@ namespace WellaFen
                     return this._transp3;
                 default:
                     Trace.Assert(true, string.Format("Invalid Channel for Transposition Request : {0}", noChannel));
-                    return this._track1Number;
+                    return this._transp1;
 
             }
         }

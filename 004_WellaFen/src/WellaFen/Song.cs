@@ -282,7 +282,10 @@ namespace WellaFen
             if ((_length > 1) && (deletionIndex < _length))
                 _patternsList.RemoveAt(deletionIndex);
                 
-            _length--; // number of patterns (no displayed in position)
+            // The only pattern is not removed but still counted out: moving one of two patterns
+            // deletes both before inserting them back.
+            if (deletionIndex < _length)
+                _length--; // number of patterns (no displayed in position)
 
             SetSongModified();
         }
@@ -790,6 +793,12 @@ namespace WellaFen
         {
             int myNote = KeyToBaseNote(myKey);
 
+            // A key not in the table gives no note.
+            if (myNote < 0)
+            {
+                return "";
+            }
+
             // note AOK?
             if (myNote <= 0x8F)
             {
@@ -1212,7 +1221,7 @@ namespace WellaFen
                     period = 7;
                     break;
                 case replayFrequencies.freq300hz:
-                    period = 4;
+                    period = 3;
                     break;
                 default:
                     throw (new ArgumentOutOfRangeException("Frequency out of range."));
@@ -1243,7 +1252,7 @@ namespace WellaFen
                 case 10:
                     index = 3;
                     break;
-                case 6:
+                case 7:
                     index = 4;
                     break;
                 case 3:
@@ -1278,7 +1287,7 @@ namespace WellaFen
                 case 10:
                     index = 3;
                     break;
-                case 6:
+                case 7:
                     index = 4;
                     break;
                 case 3:
