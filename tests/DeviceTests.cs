@@ -77,6 +77,17 @@ namespace WellaFen.Tests
                     System.Threading.Thread.Sleep(20);
                 WindowDriver.Run(driver =>
                 {
+                    // A port that does not open, given up, then the dialog cancelled: the output stays as it was.
+                    driver.WhenDialog(dialog =>
+                    {
+                        WindowDriver.Get<ComboBox>(dialog, "CPCBoosterPortComboBox").SelectedItem = "COM9";
+                        WindowDriver.Press(dialog, "oKButton");
+                        WindowDriver.Press(dialog, "cancelButton");
+                    });
+                    driver.WhenDialog(WindowDriver.Message(DialogResult.Cancel));
+                    driver.Click("setupToolStripMenuItem");
+                    Assert.Equal(Player.outputEnum.soundcard, Player.output);
+
                     driver.WhenDialog(dialog =>
                     {
                         WindowDriver.Get<RadioButton>(dialog, "CPCBoosterRadioButton").Checked = true;

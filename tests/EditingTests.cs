@@ -42,6 +42,20 @@ namespace WellaFen.Tests
                 Assert.Equal(49, driver.Song.GetNote(0, 1, 1));
                 Assert.Equal(2, viewer.CurrentLine);
                 Assert.EndsWith(" *", driver.Window.Text);
+
+                // A press between two channels, then a drag, selects whole channels; a cut on the
+                // special track clears the special track, not the one of channel 1's number.
+                TypeInLinker(driver, 0, 1, "5");
+                driver.Song.SetSpecialCell(0, 2, new SpecialCell((int)SpecialCell.EffectList.SPD, 3));
+                System.Drawing.Rectangle[,] cells = WindowDriver.Get<System.Drawing.Rectangle[,]>(viewer, "patternViewer_ItemsRectanglesTable");
+                int middle = WindowDriver.Get<int>(viewer, "PatternViewer_NbRowsOnOneSide");
+                WindowDriver.Mouse(viewer, "OnMouseDown", MouseButtons.Left, cells[4, middle].Right + 2, cells[4, middle].Y + 2);
+                WindowDriver.Mouse(viewer, "OnMouseMove", MouseButtons.Left, cells[5, middle].X + 2, cells[5, middle].Y + 2);
+                WindowDriver.Mouse(viewer, "OnMouseUp", MouseButtons.Left, cells[5, middle].X + 2, cells[5, middle].Y + 2);
+                WindowDriver.Mouse(viewer, "OnMouseDown", MouseButtons.Left, cells[13, middle].X + 2, cells[13, middle].Y + 2);
+                WindowDriver.Mouse(viewer, "OnMouseUp", MouseButtons.Left, cells[13, middle].X + 2, cells[13, middle].Y + 2);
+                WindowDriver.Key(viewer, Keys.Control | Keys.X);
+                Assert.True(driver.Song.GetSpecialCell(0, 2).IsCellEmpty());
             });
         }
 
@@ -173,6 +187,9 @@ namespace WellaFen.Tests
                 envelope.Focus();
                 driver.Click("spreadItemsToolStripButton");
                 Assert.Equal(new[] { 13, 12, 12, 12 }, Enumerable.Range(1, 4).Select(i => driver.Song.GetInstrument(1).GetVolume(i)));
+                // Space copies the line into the next one and takes the instrument's cursor there.
+                WindowDriver.Key(envelope, Keys.Space);
+                Assert.Equal(3, StatesButton.StatesButton.CursorIndex);
 
                 driver.WhenDialog(WindowDriver.Message(DialogResult.OK));
                 driver.Click("InstrumentListToolStripClear");

@@ -160,6 +160,16 @@ namespace WellaFen.Tests
         {
             WindowDriver.Run(driver =>
             {
+                // Closed by its title bar, the dialog changes nothing.
+                string name = driver.Song.Name;
+                driver.WhenDialog(dialog =>
+                {
+                    WindowDriver.Get<TextBox>(dialog, "songNameTextBox").Text = "Lost";
+                    dialog.Close();
+                });
+                driver.Click("songInformationToolStripMenuItem");
+                Assert.Equal(new object[] { name, 1000000 }, new object[] { driver.Song.Name, driver.Song.MasterFrequency });
+
                 driver.WhenDialog(dialog =>
                 {
                     WindowDriver.Get<TextBox>(dialog, "songNameTextBox").Text = "Tune";

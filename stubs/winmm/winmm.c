@@ -318,7 +318,7 @@ typedef struct {
     int32_t dwSupport;
 } MIDIINCAPS;
 
-typedef void (*MidiInProc)(int32_t handle, int32_t message, int32_t instance, int32_t param1, int32_t param2);
+typedef void (*MidiInProc)(intptr_t handle, int32_t message, int32_t instance, int32_t param1, int32_t param2);
 
 #define MIDI_HANDLE 1
 
@@ -386,7 +386,7 @@ int32_t midiInGetDevCaps(int32_t deviceId, MIDIINCAPS *caps, int32_t size)
     return MMSYSERR_NOERROR;
 }
 
-int32_t midiInOpen(int32_t *handle, int32_t deviceId, MidiInProc callback, int32_t instance, int32_t flags)
+int32_t midiInOpen(intptr_t *handle, int32_t deviceId, MidiInProc callback, int32_t instance, int32_t flags)
 {
     (void)flags;
     if (deviceId != 0)
@@ -397,7 +397,7 @@ int32_t midiInOpen(int32_t *handle, int32_t deviceId, MidiInProc callback, int32
     return MMSYSERR_NOERROR;
 }
 
-int32_t midiInStart(int32_t handle)
+int32_t midiInStart(intptr_t handle)
 {
     if (handle != MIDI_HANDLE)
         return MMSYSERR_INVALHANDLE;
@@ -416,7 +416,7 @@ int32_t midiInStart(int32_t handle)
     return MMSYSERR_NOERROR;
 }
 
-int32_t midiInStop(int32_t handle)
+int32_t midiInStop(intptr_t handle)
 {
     if (handle != MIDI_HANDLE)
         return MMSYSERR_INVALHANDLE;
@@ -424,7 +424,7 @@ int32_t midiInStop(int32_t handle)
     return MMSYSERR_NOERROR;
 }
 
-int32_t midiInClose(int32_t handle)
+int32_t midiInClose(intptr_t handle)
 {
     int32_t result = midiInStop(handle);
     midiCallback = NULL;

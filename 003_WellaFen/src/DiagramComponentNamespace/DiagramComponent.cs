@@ -473,6 +473,7 @@ namespace DiagramComponentNamespace
                         SetRetrigValue(_cursorIndex, false);
                     }
                 }
+                RefreshIndexColumn(_cursorIndex);
             }
         }
 
@@ -602,7 +603,9 @@ namespace DiagramComponentNamespace
         /// </summary>
         private void DiagramComponent_Paint(object sender, PaintEventArgs e)
         {
-            bg = BufferedGraphicsManager.Current.Allocate(CreateGraphics(), ClientRectangle);
+            // The window's graphics is released with the buffer drawn to it.
+            Graphics windowGraphics = CreateGraphics();
+            bg = BufferedGraphicsManager.Current.Allocate(windowGraphics, ClientRectangle);
             g = bg.Graphics;
 
             g.FillRectangle(backBrush, 0, 0, OffsetColumnsX + _borderColumns, ClientRectangle.Height);
@@ -722,6 +725,7 @@ namespace DiagramComponentNamespace
             bg.Render();
             g.Dispose();
             bg.Dispose();
+            windowGraphics.Dispose();
         }
 
         #endregion  
@@ -1048,7 +1052,7 @@ namespace DiagramComponentNamespace
             if (_cursorIndex < _maximumCursorIndex)
             {
                 int oldValue = GetIndexValue(index);
-                _cursorIndex = ++index;
+                AddCursorIndex(1);
                 SetIndexValue(_cursorIndex, oldValue);
             }
         }
@@ -1340,6 +1344,7 @@ namespace DiagramComponentNamespace
                 value = value & 0x0f;
 
             SetIndexValue(_cursorIndex, value);
+            RefreshIndexColumn(_cursorIndex);
         }
 
         void SwitchVolumeAndHardwareEnvelope()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -50,7 +51,7 @@ namespace MidiIn
                                            ref MidiInCaps midiInCaps,
                                            int midiInCapsSize);
 
-        private delegate void MidiInProc(int handle,
+        private delegate void MidiInProc(IntPtr handle,
                                          int message,
                                          int instanceData,
                                          int messageParam1,
@@ -64,19 +65,19 @@ namespace MidiIn
         private MidiInProc midiInProc;
 
         [DllImport("winmm.dll", SetLastError = true)]
-        static extern int midiInOpen(ref int handle,
+        static extern int midiInOpen(ref IntPtr handle,
                                      int deviceID,
                                      MidiInProc midiInProc,
                                      int callbackInstance,
                                      int flags);
         [DllImport("winmm.dll", SetLastError = true)]
-        static extern int midiInClose(int handle);
+        static extern int midiInClose(IntPtr handle);
 
         [DllImport("winmm.dll", SetLastError = true)]
-        static extern int midiInStart(int handle);
+        static extern int midiInStart(IntPtr handle);
 
         [DllImport("winmm.dll", SetLastError = true)]
-        static extern int midiInStop(int handle);
+        static extern int midiInStop(IntPtr handle);
 
         public delegate void MidiInSignal(byte status, byte firstDataByte, byte secondDataByte, int timeStamp);
         private MidiInSignal userCallBack;
@@ -86,7 +87,7 @@ namespace MidiIn
         /// Filled in by midiInOpen. Start, Stop and CloseDevice use it, so OpenDevice must succeed
         /// first.
         /// </summary>
-        private int handle = 0;
+        private IntPtr handle = IntPtr.Zero;
 
         public MidiIn()
         {
@@ -163,7 +164,7 @@ namespace MidiIn
         /// Called by the multimedia driver, not on the UI thread, so userCallBack must not touch
         /// controls directly.
         /// </summary>
-        private void callback(int handle, int message, int instanceData, int midiParameter, int timeStamp)
+        private void callback(IntPtr handle, int message, int instanceData, int midiParameter, int timeStamp)
         {
             // Unpacks a short message one byte at a time. For example, 0x00403C90 gives status
             // 0x90, first byte 0x3C and second byte 0x40.

@@ -207,7 +207,9 @@ namespace StatesButton
         {
             // A buffer is allocated per paint, rendered, then disposed, so no buffer outlives a
             // paint.
-            bg = BufferedGraphicsManager.Current.Allocate(CreateGraphics(), ClientRectangle);
+            // The window's graphics is released with the buffer drawn to it.
+            Graphics windowGraphics = CreateGraphics();
+            bg = BufferedGraphicsManager.Current.Allocate(windowGraphics, ClientRectangle);
             g = bg.Graphics;
 
             if (_imagesList.Count > 0)
@@ -255,6 +257,7 @@ namespace StatesButton
             bg.Render();
             g.Dispose();
             bg.Dispose();
+            windowGraphics.Dispose();
         }
 
         protected override void OnGotFocus(EventArgs e)
@@ -308,7 +311,7 @@ namespace StatesButton
                     if (!_dragNDrop)
                     {
                         AddIndexStateValue(_cursorIndex, 1);
-                        RefreshButton(_cursorIndex);
+                        RefreshIndexButton(_cursorIndex);
                         NotifyCursorIndexChange(_cursorIndex);
                     }
                 }
@@ -373,7 +376,7 @@ namespace StatesButton
                     {
                         CreateUpperAndLowerLimit(mY);
 
-                        AddIndexButtonState(_cursorIndex, valueToAdd);
+                        AddIndexButtonStateValueAndRefresh(_cursorIndex, valueToAdd);
 
                     }
                 }

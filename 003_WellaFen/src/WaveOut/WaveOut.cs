@@ -97,9 +97,15 @@ namespace WaveOut
 		/// </summary>
 		private IntPtr hWaveOut;
 		/// <summary>
-		/// Waveform header associated with the buffer.
+		/// Waveform header associated with the buffer, alone in an array pinned as long as the
+		/// buffer lives: the device keeps its address after waveOutWrite returns.
 		/// </summary>
-		private WaveHdr waveHdr;
+		private WaveHdr[] waveHdr = new WaveHdr[1];
+		/// <summary>
+		/// Pins of the header and of the wave data, freed by Release.
+		/// </summary>
+		private GCHandle waveHdrHandle;
+		private GCHandle waveDataHandle;
 		/// <summary>
 		/// Size of the Waveform header associated with the buffer.
 		/// </summary>
@@ -132,7 +138,8 @@ namespace WaveOut
 		{
 			// Initialize members
 			this.id = noId;
-            this.waveHdr = pWaveHdr;
+            this.waveHdr[0] = pWaveHdr;
+            this.waveHdrHandle = GCHandle.Alloc(this.waveHdr, GCHandleType.Pinned);
             this.hWaveOut = pHWaveOut;
 			this.waveData = new byte[bufferSize];
 
@@ -140,15 +147,16 @@ namespace WaveOut
 			this.Clear();		
 
 			// Set the waveform header members
-			this.waveHdr.lpData = GCHandle.Alloc(waveData, GCHandleType.Pinned).AddrOfPinnedObject(); 
+			this.waveDataHandle = GCHandle.Alloc(waveData, GCHandleType.Pinned);
+			this.waveHdr[0].lpData = this.waveDataHandle.AddrOfPinnedObject(); 
 			// The length is in bytes and matches the array allocated above.
-			this.waveHdr.dwBufferLength = (uint)bufferSize;
+			this.waveHdr[0].dwBufferLength = (uint)bufferSize;
 
 			// The same size is passed to every waveOut call on this header.
-			this.waveHdrSize = (uint)Marshal.SizeOf(this.waveHdr);
+			this.waveHdrSize = (uint)Marshal.SizeOf(this.waveHdr[0]);
 
 			// Preparation of a waveform header
-			uint mmrslt = WaveOut.waveOutPrepareHeader(this.hWaveOut, ref this.waveHdr, this.waveHdrSize);
+			uint mmrslt = WaveOut.waveOutPrepareHeader(this.hWaveOut, ref this.waveHdr[0], this.waveHdrSize);
 			if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR) // Error
 			{
 				// Throwing here stops the WaveOut constructor, so no buffer that failed
@@ -172,7 +180,7 @@ namespace WaveOut
 					// 0 and 1. Each completion then queues 2, 3, 0 and so on, which keeps 2
 					// buffers queued.
 					WaveOutBuffer.idBufferBeingPlayed = this.id;
-					uint mmrslt = WaveOut.waveOutWrite(this.hWaveOut, ref this.waveHdr, this.waveHdrSize);
+					uint mmrslt = WaveOut.waveOutWrite(this.hWaveOut, ref this.waveHdr[0], this.waveHdrSize);
 					if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR)
 					{
 					}
@@ -198,7 +206,18 @@ namespace WaveOut
         /// </summary>
         public uint GetWaveHdrFlags()
         {
-            return waveHdr.dwFlags;
+            return waveHdr[0].dwFlags;
+        }
+
+        /// <summary>
+        /// Unprepares the header and unpins the header and the data, once the device gave the
+        /// buffer back.
+        /// </summary>
+        public void Release()
+        {
+            WaveOut.waveOutUnprepareHeader(this.hWaveOut, ref this.waveHdr[0], this.waveHdrSize);
+            this.waveDataHandle.Free();
+            this.waveHdrHandle.Free();
         }
     }
 
@@ -391,6 +410,11 @@ namespace WaveOut
                 // This is set before the call, so a failed close is not retried on a later Close
                 // or Dispose.
                 this.closed = true;
+                // Stop has reset the device, so every buffer is back and can be released.
+                foreach (WaveOutBuffer buffer in this.buffers)
+                {
+                    buffer.Release();
+                }
                 
                 uint mmrslt = WaveOut.waveOutClose(this.hWaveOut);
                 if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR)
@@ -428,10 +452,7 @@ namespace WaveOut
                     if (newBufferId >= this.nbBuffers)
                         newBufferId = 0;
 
-                    // Play the corresponding buffer
-                    this.buffers[newBufferId].Play();
-
-					// Fill the next buffer
+					// Fill the next buffer, before it is queued: the device may read it at once.
 					{ 
 						if (this.fillBufferFunction != null)
 						{
@@ -440,6 +461,9 @@ namespace WaveOut
 							this.fillBufferFunction(this.buffers[newBufferId].WaveData(), this.bufferSize, 0);
 						}
 					}
+
+                    // Play the corresponding buffer
+                    this.buffers[newBufferId].Play();
 				}
 			}
 		}

@@ -354,6 +354,11 @@ namespace WellaFen
                 {
                     mySong.FileName = saveSongDialog.FileName;
                 }
+                else
+                {
+                    // A cancelled dialog saves nothing.
+                    return;
+                }
             }
             SaveSong.SaveSongFile(mySong);
             UpdateFormCaption();
@@ -599,15 +604,14 @@ namespace WellaFen
 
         /// <summary>
         /// Playback is stopped because the dialog is modal. Song fields are copied back only when
-        /// the dialog reports changes.
+        /// the dialog is closed with OK and reports changes.
         /// </summary>
         private void songInformation_Action()
         {
             Player.StopPlaying();
 
             SongInformation infos = new SongInformation(mySong);
-            infos.ShowDialog();
-            if (infos.AreChanges)
+            if ((infos.ShowDialog() == DialogResult.OK) && infos.AreChanges)
             {
                 mySong.Author = infos.Author;
                 mySong.Name = infos.SongName;

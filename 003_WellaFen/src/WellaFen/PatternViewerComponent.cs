@@ -165,7 +165,8 @@ namespace WellaFen
 
 		Song thisSong;
 		int _selectionLine_FirstPoint;
-		int _selectionColumn_FirstPoint;
+		// Starts on a channel, so a drag whose press was outside the grid has an anchor to widen.
+		int _selectionColumn_FirstPoint = (int)PatternViewer_Columns.NoteChannel1;
 		string myString;
 		string myString2;
 		BufferedGraphics bg;
@@ -539,7 +540,9 @@ namespace WellaFen
 			BufferedGraphicsContext context = BufferedGraphicsManager.Current;
 			// Everything is drawn into an off-screen buffer and shown only at Render. Because of
 			// this, and because OnPaintBackground does nothing, every pixel must be painted here.
-			bg = context.Allocate(this.CreateGraphics(), this.ClientRectangle);
+			// The window's graphics is released with the buffer drawn to it.
+			Graphics windowGraphics = this.CreateGraphics();
+			bg = context.Allocate(windowGraphics, this.ClientRectangle);
 			g = bg.Graphics;
 
 			// Display each row
@@ -575,6 +578,7 @@ namespace WellaFen
 
 			g.Dispose();
 			bg.Dispose();
+			windowGraphics.Dispose();
 
 			_beingPainted = false;
 
@@ -1911,10 +1915,10 @@ namespace WellaFen
 		private void ClearArea(int startRow, int endRow, int startLine, int endLine, int noPattern)
 		{
 			// The startRow and endRow parameters are columns, and startLine and endLine are
-			// pattern lines.
+			// pattern lines. The special track's columns clear the special track.
 			for (int row = startLine; row <= endLine; row++)
 				for (int col = startRow; col <= endRow; col++)
-					ClearRow(thisSong.GetTrackNumber(_currentPattern, GetChannelNumber(col)), row, col);
+					ClearRow((GetChannelNumber(col) == PatternViewer_NbChannels + 1) ? thisSong.GetSpecialTrackNumber(_currentPattern) : thisSong.GetTrackNumber(_currentPattern, GetChannelNumber(col)), row, col);
 		}
 
 		#region Context Menu (right click on the viewer) management

@@ -34,18 +34,23 @@ namespace WellaFen {
 
                 // Saves it.
                 formatter.Serialize(gzip, song);
+                // Closing the gzip stream writes its remaining compressed data into the file and
+                // closes it; a failure there is a failed save too.
+                GZipStream written = gzip;
+                gzip = null;
+                written.Close();
 
-                // This is reached only after serialization finished, so the modified flag stays
-                // set when saving fails.
+                // This is reached only after the file is written, so the modified flag stays set
+                // when saving fails.
                 song.ResetSongModified();
             } catch
             {
                 noErrorWhenSaving = false;
             }finally
             {
-                // The gzip stream is closed first, because its close writes the remaining
-                // compressed data into the file. With leaveOpen false, that close also closes
-                // fileStream.
+                // A gzip stream left open by a failure is closed first, because its close writes
+                // the remaining compressed data into the file. With leaveOpen false, that close
+                // also closes fileStream.
                 if (gzip != null)
                 {
                     gzip.Flush();
@@ -86,6 +91,10 @@ namespace WellaFen {
 
                 // Saves it.
                 formatter.Serialize(gzip, instr);
+                // As for a song, closing writes the rest of the file.
+                GZipStream written = gzip;
+                gzip = null;
+                written.Close();
             }
             catch
             {

@@ -1029,6 +1029,7 @@ namespace WellaFen
 
             // Port for the CPCBooster
             string previousCPCBoosterComPort = Player.CPCBoosterComPort;
+            Player.outputEnum previousOutput = Player.output;
             // The new port is stored before the port is opened, so Create below uses the port
             // chosen in the combo box.
             Player.CPCBoosterComPort = (string)CPCBoosterPortComboBox.SelectedItem;
@@ -1057,6 +1058,13 @@ namespace WellaFen
                             {
                                 _acceptChanges = false;
                                 acceptPort = true;
+                                // The rejected choice gives the output and its port back as they were.
+                                Player.output = previousOutput;
+                                Player.CPCBoosterComPort = previousCPCBoosterComPort;
+                                if (previousOutput == Player.outputEnum.CPCBooster)
+                                {
+                                    SerialCommunication.Create(previousCPCBoosterComPort);
+                                }
                             }
                         }
                         else

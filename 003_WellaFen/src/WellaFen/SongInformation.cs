@@ -284,7 +284,8 @@ namespace WellaFen
             }
             if (!error)
             {
-                Close();
+                // Only OK gives the dialog this result: closed any other way, it changes nothing.
+                DialogResult = DialogResult.OK;
             }
         }
 

@@ -33,7 +33,11 @@ namespace WellaFen
                 fileStream = new FileStream(path, FileMode.Create, FileAccess.Write, FileShare.None);
                 gzip = new GZipStream(fileStream, CompressionMode.Compress, false);
                 formatter.Serialize(gzip, song);
-                // The modified flag is reset only after serialization succeeds.
+                // Closing the gzip stream writes the rest of the file, so it is part of the save.
+                GZipStream written = gzip;
+                gzip = null;
+                written.Close();
+                // The modified flag is reset only after the file is written.
                 song.ResetSongModified();
             }
 

@@ -138,7 +138,9 @@ namespace WellaFen.Components
             {
                 // Drawing goes to an off-screen buffer, and Render copies it to the control in one
                 // step.
-                bg = BufferedGraphicsManager.Current.Allocate(this.CreateGraphics(), this.ClientRectangle);
+                // The window's graphics is released with the buffer drawn to it.
+                Graphics windowGraphics = this.CreateGraphics();
+                bg = BufferedGraphicsManager.Current.Allocate(windowGraphics, this.ClientRectangle);
                 g = bg.Graphics;
 
                 // Volumes above 15 show the whole hard bitmap instead of a partial bar.
@@ -176,6 +178,7 @@ namespace WellaFen.Components
                 bg.Render();
                 g.Dispose();
                 bg.Dispose();
+                windowGraphics.Dispose();
             }
         }
 
