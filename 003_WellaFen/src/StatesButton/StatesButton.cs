@@ -726,6 +726,12 @@ namespace StatesButton
             {
                 components.Dispose();
             }
+            // The brushes exist once the control is loaded.
+            if (disposing && (cursorBrush != null))
+            {
+                cursorBrush.Dispose();
+                backBrush.Dispose();
+            }
             base.Dispose(disposing);
         }
 

@@ -42,6 +42,7 @@ namespace WellaFen
             {
                 brush = new System.Drawing.SolidBrush(colorList[e.Index]);
                 e.Graphics.FillRectangle(brush, e.Bounds);
+                brush.Dispose();
             }
         }
         private void ColorComboBox_SelectedIndexChanged(object sender, EventArgs e)

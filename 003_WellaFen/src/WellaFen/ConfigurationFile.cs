@@ -98,9 +98,10 @@ namespace WellaFen
 
                 String line;
                 while ((line = sr.ReadLine()) != null) {
-                    // The tag is the text before the first '='. A line without '=' makes Substring
-                    // throw, which ends the read at that line. Values read before that line stay
-                    // applied.
+                    // The tag is the text before the first '='. A line without '=' (blank, or a
+                    // comment) holds no setting and is skipped.
+                    if (line.IndexOf('=') < 0)
+                        continue;
                     String tag = line.Substring(0, line.IndexOf('='));
 
                     switch (tag) {

@@ -916,9 +916,9 @@ namespace WellaFen
                 mySong.GetInstrument(currentInstrument).CheckLoop();
             }
 
-            // Deleting the end column itself leaves the end index unchanged, now on the column
-            // that followed it.
-            if (cursor < loopEnd)
+            // Deleting the end column itself moves the end to the column before it, unless the loop
+            // is that single column (CheckLoop then keeps the end on the start).
+            if (cursor <= loopEnd)
             {
                 mySong.GetInstrument(currentInstrument).LoopEnd = --loopEnd;
                 mySong.GetInstrument(currentInstrument).CheckLoop();

@@ -299,7 +299,8 @@ namespace WellaFen
                 endAddress = endAddress - 65536;
 
             generationEndAddressTextBox.Text = endAddress.ToString("X4");
-            songLengthTextBox.Text = _songLength.ToString("X4");
+            // _songLength is the offset of the last byte: the length is one more.
+            songLengthTextBox.Text = (_songLength + 1).ToString("X4");
 
         }
 

@@ -149,7 +149,10 @@ namespace WellaFen
             }
             // Set player buffer parameters
             BufferLength = BUFFER_LENGTH_DEFAULT;
+            // The output it replaces is closed, and a song being played goes on in the new one.
+            if (playerSoundCardOutput != null) { playerSoundCardOutput.Close(); }
             playerSoundCardOutput = new WaveOut.WaveOut(frequency, bitRate, nbChannels, BufferLength, nbBuffers, nbBuffers, fillSoundBuffer);
+            if (_play) { playerSoundCardOutput.Start(); }
             // Keep values for futur use
             _currentFrequencySoundCardOutput = frequency;
             _currentBitRateSoundCardOutput = bitRate;
@@ -255,7 +258,7 @@ namespace WellaFen
                 }
                 if (_output == outputEnum.CPCBooster)
                 {
-                    bool newReplayFrequency = !(_PSGCurrentReplayFrequencyIndex == Song.PeriodToIndex(20));
+                    bool newReplayFrequency = !(_PSGCurrentReplayFrequencyIndex == Song.PeriodToIndex(Song.FrequencyToPeriod(Song.FrequencyToReplayFrequency(_currentPlayerFrequency))));
                     byte[] transmissionStream;
                     // The frame is 10 bytes, plus an 11th byte holding register 13 when the
                     // envelope or the replay frequency changed.
@@ -280,7 +283,7 @@ namespace WellaFen
                     // replay frequency.
                     transmissionStream[9] = (byte)(_PSGRegisters[(int)PSGRegistersNames.Mixer] + (newEnvelope ? 128 : 0) + (newReplayFrequency ? 64 : 0));
                     // The index goes into the upper nibble of byte 10, above the envelope value.
-                    if (newReplayFrequency) { _PSGCurrentReplayFrequencyIndex = Song.PeriodToIndex(20); transmissionStream[10] += (byte)(_PSGCurrentReplayFrequencyIndex << 4); }
+                    if (newReplayFrequency) { _PSGCurrentReplayFrequencyIndex = Song.PeriodToIndex(Song.FrequencyToPeriod(Song.FrequencyToReplayFrequency(_currentPlayerFrequency))); transmissionStream[10] += (byte)(_PSGCurrentReplayFrequencyIndex << 4); }
                     _hardwareOutputStream = transmissionStream;
                 }
             }

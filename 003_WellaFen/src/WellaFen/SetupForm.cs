@@ -819,8 +819,6 @@ namespace WellaFen
 
         private void SetupForm_Load(object sender, EventArgs e)
         {
-            MidiInDeviceNumberChanged = false;
-
             displayRowInHexCheckBox.Checked = _displayRowsInHex;
             showSongInformationCheckBox.Checked = _showSongInformation;
             // The value must lie between 20 and 100, or the TrackBar throws
@@ -936,8 +934,10 @@ namespace WellaFen
             // used.
             midiInDevicesComboBox.SelectedIndex = (deviceInIndex < midiInNbDevices + 1) ? deviceInIndex : 0;    // Can be outside!
 
-            // Reset last, so only the comparison made in the OK handler can set this flag.
+            // Reset last, so only the comparison made in the OK handler, or a device the user
+            // picks, can set these flags.
             _soundCardSettingChanged = false;
+            MidiInDeviceNumberChanged = false;
         }
 
         /// <summary>

@@ -159,7 +159,9 @@ namespace WellaFen.Components
         {
             // Drawing into an off-screen buffer and rendering it once avoids visible flicker. The
             // buffer is allocated on every paint and disposed at the end.
-            bg = BufferedGraphicsManager.Current.Allocate(this.CreateGraphics(), this.ClientRectangle);
+            // The window's graphics is released with the buffer drawn to it.
+            Graphics windowGraphics = this.CreateGraphics();
+            bg = BufferedGraphicsManager.Current.Allocate(windowGraphics, this.ClientRectangle);
             g = bg.Graphics;
             g.Clear(this.BackColor);
             
@@ -189,6 +191,7 @@ namespace WellaFen.Components
             // Release buffers.
             g.Dispose();
             bg.Dispose();
+            windowGraphics.Dispose();
 
         }
 

@@ -444,7 +444,9 @@ namespace WellaFen.Components
         private void RowComponent_Paint(object sender, PaintEventArgs e)
         {
             //We are using a back buffer, for faster animation rendering.
-            bg = BufferedGraphicsManager.Current.Allocate(this.CreateGraphics(), this.ClientRectangle);
+            // The window's graphics is released with the buffer drawn to it.
+            Graphics windowGraphics = this.CreateGraphics();
+            bg = BufferedGraphicsManager.Current.Allocate(windowGraphics, this.ClientRectangle);
             g = bg.Graphics;
 
             int startX, textWidth, columnRectXOffset, columnRectInternalWidth, i;
@@ -496,6 +498,7 @@ namespace WellaFen.Components
 
             g.Dispose();
             bg.Dispose();
+            windowGraphics.Dispose();
         }
 
         #region Mouse Events

@@ -63,6 +63,10 @@ namespace WellaFen.Components
             {
                 components.Dispose();
             }
+            if (disposing && (backgroundBrush != null))
+            {
+                backgroundBrush.Dispose();
+            }
             base.Dispose(disposing);            
         }
 
@@ -152,8 +156,9 @@ namespace WellaFen.Components
 
                     // Each volume step is one fifteenth of the off bitmap height. With height 60
                     // and volume 10 there are 5 off steps and y = 20: off rows above y, on rows
-                    // from y down.
-                    int y = lineToRedrawOnMiddle * (_bitmapOff.Height / 15);
+                    // from y down. Multiplying first keeps a height that is not a multiple of 15
+                    // whole.
+                    int y = lineToRedrawOnMiddle * _bitmapOff.Height / 15;
 
                     if (lineToRedrawOnMiddle > 0)
                         g.DrawImageUnscaledAndClipped(_bitmapOff, new Rectangle(0, 0, _bitmapOff.Width, y));
