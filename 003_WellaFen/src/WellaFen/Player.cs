@@ -258,7 +258,8 @@ namespace WellaFen
                 }
                 if (_output == outputEnum.CPCBooster)
                 {
-                    bool newReplayFrequency = !(_PSGCurrentReplayFrequencyIndex == Song.PeriodToIndex(Song.FrequencyToPeriod(Song.FrequencyToReplayFrequency(_currentPlayerFrequency))));
+                    int replayFrequencyIndex = Song.PeriodToIndex(Song.FrequencyToPeriod(Song.FrequencyToReplayFrequency(_currentPlayerFrequency)));
+                    bool newReplayFrequency = !(_PSGCurrentReplayFrequencyIndex == replayFrequencyIndex);
                     byte[] transmissionStream;
                     // The frame is 10 bytes, plus an 11th byte holding register 13 when the
                     // envelope or the replay frequency changed.
@@ -283,7 +284,7 @@ namespace WellaFen
                     // replay frequency.
                     transmissionStream[9] = (byte)(_PSGRegisters[(int)PSGRegistersNames.Mixer] + (newEnvelope ? 128 : 0) + (newReplayFrequency ? 64 : 0));
                     // The index goes into the upper nibble of byte 10, above the envelope value.
-                    if (newReplayFrequency) { _PSGCurrentReplayFrequencyIndex = Song.PeriodToIndex(Song.FrequencyToPeriod(Song.FrequencyToReplayFrequency(_currentPlayerFrequency))); transmissionStream[10] += (byte)(_PSGCurrentReplayFrequencyIndex << 4); }
+                    if (newReplayFrequency) { _PSGCurrentReplayFrequencyIndex = replayFrequencyIndex; transmissionStream[10] += (byte)(_PSGCurrentReplayFrequencyIndex << 4); }
                     _hardwareOutputStream = transmissionStream;
                 }
             }

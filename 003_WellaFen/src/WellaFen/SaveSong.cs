@@ -15,6 +15,15 @@ namespace WellaFen {
         static Stream fileStream = null;
         static GZipStream gzip = null;
 
+        // Closes the gzip stream, which writes its remaining compressed data into the file and
+        // closes it. The field is cleared first, so finally does not close it a second time.
+        static void CloseGzip()
+        {
+            GZipStream written = gzip;
+            gzip = null;
+            written.Close();
+        }
+
         // Saves a song to the wanted file.
         public static bool SaveSongFile(Song song) {
             bool noErrorWhenSaving = true;
@@ -34,11 +43,8 @@ namespace WellaFen {
 
                 // Saves it.
                 formatter.Serialize(gzip, song);
-                // Closing the gzip stream writes its remaining compressed data into the file and
-                // closes it; a failure there is a failed save too.
-                GZipStream written = gzip;
-                gzip = null;
-                written.Close();
+                // A failure while closing is a failed save too.
+                CloseGzip();
 
                 // This is reached only after the file is written, so the modified flag stays set
                 // when saving fails.
@@ -91,10 +97,7 @@ namespace WellaFen {
 
                 // Saves it.
                 formatter.Serialize(gzip, instr);
-                // As for a song, closing writes the rest of the file.
-                GZipStream written = gzip;
-                gzip = null;
-                written.Close();
+                CloseGzip();
             }
             catch
             {

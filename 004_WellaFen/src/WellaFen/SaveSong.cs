@@ -34,9 +34,7 @@ namespace WellaFen
                 gzip = new GZipStream(fileStream, CompressionMode.Compress, false);
                 formatter.Serialize(gzip, song);
                 // Closing the gzip stream writes the rest of the file, so it is part of the save.
-                GZipStream written = gzip;
-                gzip = null;
-                written.Close();
+                CloseGzip();
                 // The modified flag is reset only after the file is written.
                 song.ResetSongModified();
             }
