@@ -160,14 +160,14 @@ namespace WellaFen
 
             // Create Linker and Tracks, two times to refresh the offsetAddress
             // Create Linker
-            int needU32FromAddress = outputSong.Count;
+            int linkerOffset = outputSong.Count;
             outputSong.AddRange(CreateLinker(outputSong.Count, generationAddress));
             // Create SpecialTracks
             outputSong.AddRange(CreateSpecialTracks(outputSong.Count));
             // Create Tracks
             outputSong.AddRange(CreateTracks(outputSong.Count));
             // Remove the first pass, the offsets are now known
-            outputSong.RemoveRange(needU32FromAddress, outputSong.Count - needU32FromAddress);
+            outputSong.RemoveRange(linkerOffset, outputSong.Count - linkerOffset);
             // Create Linker
             outputSong.AddRange(CreateLinker(outputSong.Count, generationAddress));
             // Create SpecialTracks
@@ -317,7 +317,7 @@ namespace WellaFen
         RETURN: Special tracks bytes */
         private static List<byte> CreateSpecialTracks(int outputOffsetPointer)
         {
-            List<byte> outputTemp32768 = new List<byte>();
+            List<byte> outputSpecialTracks = new List<byte>();
 
             for (int iUsedSpecialTrack = 0; iUsedSpecialTrack < specialTracksHeightArray.Length; iUsedSpecialTrack++)
             {
@@ -337,7 +337,7 @@ namespace WellaFen
                         }
                         else
                         {
-                            EncodeSpaceFromSpecialTracks(countDown, ref outputOffsetPointer, outputTemp32768);
+                            EncodeSpaceFromSpecialTracks(countDown, ref outputOffsetPointer, outputSpecialTracks);
                             countDown = 0;
                             int eventDelta = 0;
                             if (tempSpecialTrack.GetSpecialCell(sizeEnum).Effect == (int)EnumClass.EventChanges.INVERTEDPITCHTABLE)
@@ -352,13 +352,13 @@ namespace WellaFen
                             // A value of 0 takes the long form: its compact byte would be the escape marker.
                             if ((eventValue > 0) && (eventValue <= 63))
                             {
-                                outputTemp32768.Add((byte)((eventValue << 2) + (eventDelta << 1) + 1));
+                                outputSpecialTracks.Add((byte)((eventValue << 2) + (eventDelta << 1) + 1));
                                 outputOffsetPointer++;
                             }
                             else
                             {
-                                outputTemp32768.Add((byte)((eventDelta << 1) + 1));
-                                outputTemp32768.Add((byte)eventValue);
+                                outputSpecialTracks.Add((byte)((eventDelta << 1) + 1));
+                                outputSpecialTracks.Add((byte)eventValue);
                                 outputOffsetPointer += 2;
                             }
                         }
@@ -367,11 +367,11 @@ namespace WellaFen
                     {
                         // Trailing empty lines are written as 128, which the encoder stores as 0
                         // (128 % 128), the same full-wait marker the tracks use.
-                        EncodeSpaceFromSpecialTracks(128, ref outputOffsetPointer, outputTemp32768);
+                        EncodeSpaceFromSpecialTracks(128, ref outputOffsetPointer, outputSpecialTracks);
                     }
                 }
             }
-            return outputTemp32768;
+            return outputSpecialTracks;
         }
 
         /* Writes nbSpaces spaces
@@ -417,7 +417,7 @@ namespace WellaFen
         RETURN: Tracks bytes */
         private static List<byte> CreateTracks(int outputOffsetPointer)
         {
-            List<byte> outputTemp32768 = new List<byte>();
+            List<byte> outputTracks = new List<byte>();
 
             for (int iUsedTrack = 0; iUsedTrack < tracksHeightArray.Length; iUsedTrack++)
             {
@@ -425,7 +425,7 @@ namespace WellaFen
                 {
                     Track tempTrack = song.GetTrack(iUsedTrack);
                     int sizeCurrentTrack = tracksHeightArray[iUsedTrack];
-                    tracksOffsetArray[iUsedTrack] = outputOffsetPointer + outputTemp32768.Count;
+                    tracksOffsetArray[iUsedTrack] = outputOffsetPointer + outputTracks.Count;
                     int countDown = 0;
                     int lastUsedInstrument = -1;
                     // Starts at int.MinValue, so the first cell always differs in pitch and writes
@@ -441,7 +441,7 @@ namespace WellaFen
                         else
                         {
                             // Store Countdown
-                            EncodeSpaceFromTracks(countDown, outputTemp32768);
+                            EncodeSpaceFromTracks(countDown, outputTracks);
                             countDown = 0;
                             // Encode notes
                             bool noteFlag = !(tempTrack.GetCell(sizeEnum).Note == 145);
@@ -450,7 +450,7 @@ namespace WellaFen
                             if ((noteFlag) && (tempTrack.GetCell(sizeEnum).Note == 144))
                             {
                                 // If Release encode Release
-                                outputTemp32768.Add(0x42); outputTemp32768.Add(0x60); outputTemp32768.Add(0x00); lastUsedInstrument = 0; // store intrument 0
+                                outputTracks.Add(0x42); outputTracks.Add(0x60); outputTracks.Add(0x00); lastUsedInstrument = 0; // store intrument 0
                             }
                             else if ((noteFlag) && (tempTrack.GetCell(sizeEnum).Instrument == lastUsedInstrument) && !(volFlag || pitchFlag))
                             {
@@ -459,12 +459,12 @@ namespace WellaFen
                                 if (noteCell > 126)
                                 {
                                     // Store lineJump (being a note), followed by the length
-                                    outputTemp32768.Add(0x01); outputTemp32768.Add((byte)noteCell);
+                                    outputTracks.Add(0x01); outputTracks.Add((byte)noteCell);
                                 }
                                 else
                                 {
                                     // If no instrument write next note command and Store line skip
-                                    outputTemp32768.Add((byte)(((noteCell + 1) << 1) + 1));
+                                    outputTracks.Add((byte)(((noteCell + 1) << 1) + 1));
                                 }
                             }
                             else
@@ -475,18 +475,18 @@ namespace WellaFen
                                     if (noteCell <= 94)
                                     {
                                         // Write note command + note value
-                                        outputTemp32768.Add((byte)((noteCell + 33) << 1));
+                                        outputTracks.Add((byte)((noteCell + 33) << 1));
                                     }
                                     else
                                     {
                                         // Store lineJump note value
-                                        outputTemp32768.Add(0x40); outputTemp32768.Add((byte)tempTrack.GetCell(sizeEnum).Note);
+                                        outputTracks.Add(0x40); outputTracks.Add((byte)tempTrack.GetCell(sizeEnum).Note);
                                     }
                                 }
                                 else
                                 {
                                     // Write line skip command
-                                    outputTemp32768.Add(0x42);
+                                    outputTracks.Add(0x42);
                                 }
                                 // Create effect table
                                 int effectFlag = 0;
@@ -515,18 +515,18 @@ namespace WellaFen
                                     effectFlag = effectFlag + ((15 - lastUsedVolume) << 1) + 1; // assume Volume in source File
                                 }
                                 // Store new effect block File
-                                outputTemp32768.Add((byte)effectFlag);
+                                outputTracks.Add((byte)effectFlag);
 
                                 // Store new effects
                                 if ((effectFlag & (1 << 7)) > 0)
                                 {
                                     // The pitch is written negated as a 16-bit little-endian word.
-                                    WriteSignedWord(-lastUsedPitch, outputTemp32768);
+                                    WriteSignedWord(-lastUsedPitch, outputTracks);
                                 }
                                 if ((effectFlag & (1 << 5)) > 0)
                                 {
                                     // Important, search the used index and not the instrument number
-                                    outputTemp32768.Add((byte)(instrumentsUsedList.IndexOf((byte)lastUsedInstrument)));
+                                    outputTracks.Add((byte)(instrumentsUsedList.IndexOf((byte)lastUsedInstrument)));
                                 }
                             }
                         }
@@ -534,11 +534,11 @@ namespace WellaFen
                     // Store Countdown
                     if (countDown > 0)
                     {
-                        EncodeSpaceFromTracks(128, outputTemp32768);
+                        EncodeSpaceFromTracks(128, outputTracks);
                     }
                 }
             }
-            return outputTemp32768;
+            return outputTracks;
         }
 
         /* Writes as many as spaces which gives the input number (known by nbSpaces)
@@ -576,7 +576,7 @@ namespace WellaFen
         RETURN: Instruments bytes */
         private static List<byte> CreateInstruments(int offsetInstrumentTable)
         {
-            List<byte> outputTemp32768 = new List<byte>();
+            List<byte> outputInstruments = new List<byte>();
 
             // Skips the 2-byte size field that is put in front at the end.
             offsetInstrumentTable += instrumentHeader;
@@ -592,22 +592,22 @@ namespace WellaFen
 
                 // compute instrument address offset in the code
                 // store instrument address
-                outputTemp32768.Insert(iUsedInstrument * 2, (byte)(nextInstrumentAddress % 256));
-                outputTemp32768.Insert(iUsedInstrument * 2 + 1, (byte)(nextInstrumentAddress / 256));
+                outputInstruments.Insert(iUsedInstrument * 2, (byte)(nextInstrumentAddress % 256));
+                outputInstruments.Insert(iUsedInstrument * 2 + 1, (byte)(nextInstrumentAddress / 256));
 
                 // get branch address for Instrument 0
                 if (instrumentNumber == 0) { jumpInstrumentAddress = nextInstrumentAddress + 2; }
 
                 List<byte> tempOut = CreateInstrument(nextInstrumentAddress, instrumentNumber, jumpInstrumentAddress);
 
-                outputTemp32768.AddRange(tempOut);
+                outputInstruments.AddRange(tempOut);
                 nextInstrumentAddress += tempOut.Count;
             }
-            int sizeInstrumentBlock = outputTemp32768.Count();
-            outputTemp32768.Insert(0, (byte)(sizeInstrumentBlock / 256));
-            outputTemp32768.Insert(0, (byte)(sizeInstrumentBlock % 256));
+            int sizeInstrumentBlock = outputInstruments.Count();
+            outputInstruments.Insert(0, (byte)(sizeInstrumentBlock / 256));
+            outputInstruments.Insert(0, (byte)(sizeInstrumentBlock % 256));
 
-            return outputTemp32768;
+            return outputInstruments;
         }
 
         /* Creates one instrument
@@ -617,12 +617,12 @@ namespace WellaFen
         RETURN: Instrument bytes */
         private static List<byte> CreateInstrument(int offsetInstrument, int instrumentNumber, int noLoopJumpAddress)
         {
-            List<byte> outputTemp32768 = new List<byte>();
+            List<byte> outputInstrument = new List<byte>();
 
             Instrument currentInstrument = song.GetInstrument(instrumentNumber);
             int loopAddress = noLoopJumpAddress;
-            outputTemp32768.Add((byte)(currentInstrument.Speed + 1)); // Store Speed
-            outputTemp32768.Add((byte)(currentInstrument.Retrig ? retrigValue : 0x00)); // Store Retrig
+            outputInstrument.Add((byte)(currentInstrument.Speed + 1)); // Store Speed
+            outputInstrument.Add((byte)(currentInstrument.Retrig ? retrigValue : 0x00)); // Store Retrig
             for (int i = 0; i <= currentInstrument.LoopEnd; i++) // Loop on every cell of the instrument
             {
                 // search loopAddress
@@ -630,7 +630,7 @@ namespace WellaFen
                 {
                     // The loop address is absolute, the start of cell LoopStart. Without Loop it
                     // stays at noLoopJumpAddress.
-                    loopAddress = outputTemp32768.Count + offsetInstrument;
+                    loopAddress = outputInstrument.Count + offsetInstrument;
                 }
                 if (!currentInstrument.GetIsHard(i))
                 {
@@ -681,28 +681,28 @@ namespace WellaFen
                             }
                         }
                     }
-                    outputTemp32768.Add((byte)fx1);
+                    outputInstrument.Add((byte)fx1);
                     if ((fx1 & 0x2) > 0)
                     {
-                        outputTemp32768.Add((byte)fx2);
+                        outputInstrument.Add((byte)fx2);
                     }
                     // A fixed frequency replaces pitch and arpeggio; the two are never both
                     // written because the flags are set in exclusive branches.
                     if ((fx2 & 0x40) > 0)
                     {
-                        outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
-                        outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
+                        outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
+                        outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
                     }
                     else
                     {
                         if ((fx1 & 0x080) > 0)
                         {
                             int delta = -currentInstrument.GetSoundPitch(i);
-                            WriteSignedWord(delta, outputTemp32768);
+                            WriteSignedWord(delta, outputInstrument);
                         }
                         if ((fx1 & 0x040) > 0)
                         {
-                            outputTemp32768.Add((byte)currentInstrument.GetSoundArpeggio(i));
+                            outputInstrument.Add((byte)currentInstrument.GetSoundArpeggio(i));
                         }
                     }
                 }
@@ -741,32 +741,32 @@ namespace WellaFen
                         fx2 += currentInstrument.GetHardwareEnvelope(i);
 
                         // Writes the softBlock part of the cells
-                        outputTemp32768.Add((byte)fx1);
-                        outputTemp32768.Add((byte)fx2);
+                        outputInstrument.Add((byte)fx1);
+                        outputInstrument.Add((byte)fx2);
                         if ((fx1 & 0x010) > 0)
                         {
-                            outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
-                            outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
                         }
                         else
                         {
                             if ((fx1 & 0x040) > 0)
                             {
                                 int delta = -currentInstrument.GetSoundPitch(i);
-                                WriteSignedWord(delta, outputTemp32768);
+                                WriteSignedWord(delta, outputInstrument);
                             }
                             if ((fx1 & 0x020) > 0)
                             {
-                                outputTemp32768.Add((byte)currentInstrument.GetSoundArpeggio(i));
+                                outputInstrument.Add((byte)currentInstrument.GetSoundArpeggio(i));
                             }
                         }
                         // Writes the hard part of the cells
                         if ((fx1 & 0x080) > 0)
                         {
                             int delta = -currentInstrument.GetHardwarePitch(i);
-                            WriteSignedWord(delta, outputTemp32768);
+                            WriteSignedWord(delta, outputInstrument);
                         }
-                        if ((fx2 & 0x080) > 0) { outputTemp32768.Add((byte)currentInstrument.GetNoise(i)); }
+                        if ((fx2 & 0x080) > 0) { outputInstrument.Add((byte)currentInstrument.GetNoise(i)); }
                     }
                     else if (typeOfHardware == (int)EnumClass.HardSoundLinks.HARDONLY)
                     {
@@ -785,32 +785,32 @@ namespace WellaFen
                         fx2 += currentInstrument.GetHardwareEnvelope(i);
 
                         // Writes the softBlock part of the cells
-                        outputTemp32768.Add((byte)fx1);
-                        outputTemp32768.Add((byte)fx2);
+                        outputInstrument.Add((byte)fx1);
+                        outputInstrument.Add((byte)fx2);
                         if ((fx1 & 0x010) > 0)
                         {
-                            outputTemp32768.Add((byte)(currentInstrument.GetHardwareFrequency(i) % 256));
-                            outputTemp32768.Add((byte)(currentInstrument.GetHardwareFrequency(i) / 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetHardwareFrequency(i) % 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetHardwareFrequency(i) / 256));
                         }
                         else
                         {
                             if ((fx1 & 0x040) > 0)
                             {
                                 int delta = -(currentInstrument.GetHardwarePitch(i));
-                                WriteSignedWord(delta, outputTemp32768);
+                                WriteSignedWord(delta, outputInstrument);
                             }
                             if ((fx1 & 0x020) > 0)
                             {
-                                outputTemp32768.Add((byte)currentInstrument.GetHardwareArpeggio(i));
+                                outputInstrument.Add((byte)currentInstrument.GetHardwareArpeggio(i));
                             }
                         }
                         // Writes the hard part of the cells
                         if ((fx1 & 0x080) > 0)
                         {
                             int delta = -currentInstrument.GetSoundPitch(i);
-                            WriteSignedWord(delta, outputTemp32768);
+                            WriteSignedWord(delta, outputInstrument);
                         }
-                        if ((fx2 & 0x080) > 0) { outputTemp32768.Add((byte)currentInstrument.GetNoise(i)); }
+                        if ((fx2 & 0x080) > 0) { outputInstrument.Add((byte)currentInstrument.GetNoise(i)); }
                     }
                     else
                     {
@@ -826,22 +826,22 @@ namespace WellaFen
                                 if (currentInstrument.GetSoundArpeggio(i) != 0) { fx1 += 0x20; }
                             }
                         }
-                        outputTemp32768.Add((byte)fx1);
+                        outputInstrument.Add((byte)fx1);
                         if ((fx1 & 0x010) > 0)
                         {
-                            outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
-                            outputTemp32768.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) % 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetSoundFrequency(i) / 256));
                         }
                         else
                         {
                             if ((fx1 & 0x040) > 0)
                             {
                                 int delta = -currentInstrument.GetSoundPitch(i);
-                                WriteSignedWord(delta, outputTemp32768);
+                                WriteSignedWord(delta, outputInstrument);
                             }
                             if ((fx1 & 0x020) > 0)
                             {
-                                outputTemp32768.Add((byte)currentInstrument.GetSoundArpeggio(i));
+                                outputInstrument.Add((byte)currentInstrument.GetSoundArpeggio(i));
                             }
                         }
                         if (currentInstrument.GetNoise(i) > 0)
@@ -856,32 +856,32 @@ namespace WellaFen
                         }
                         fx2 += currentInstrument.GetHardwareEnvelope(i);
 
-                        outputTemp32768.Add((byte)fx2);
+                        outputInstrument.Add((byte)fx2);
                         if ((fx2 & 0x010) > 0)
                         {
-                            outputTemp32768.Add((byte)(currentInstrument.GetHardwareFrequency(i) % 256));
-                            outputTemp32768.Add((byte)(currentInstrument.GetHardwareFrequency(i) / 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetHardwareFrequency(i) % 256));
+                            outputInstrument.Add((byte)(currentInstrument.GetHardwareFrequency(i) / 256));
                         }
                         else
                         {
                             if ((fx2 & 0x040) > 0)
                             {
                                 int delta = -currentInstrument.GetHardwarePitch(i);
-                                WriteSignedWord(delta, outputTemp32768);
+                                WriteSignedWord(delta, outputInstrument);
                             }
                             if ((fx2 & 0x020) > 0)
                             {
-                                outputTemp32768.Add((byte)currentInstrument.GetHardwareArpeggio(i));
+                                outputInstrument.Add((byte)currentInstrument.GetHardwareArpeggio(i));
                             }
                         }
-                        if ((fx2 & 0x080) > 0) { outputTemp32768.Add((byte)currentInstrument.GetNoise(i)); }
+                        if ((fx2 & 0x080) > 0) { outputInstrument.Add((byte)currentInstrument.GetNoise(i)); }
                     }
                 }
             }
-            outputTemp32768.Add(0x0D); // end of block
-            outputTemp32768.Add((byte)(loopAddress % 256));
-            outputTemp32768.Add((byte)(loopAddress / 256));
-            return outputTemp32768;
+            outputInstrument.Add(0x0D); // end of block
+            outputInstrument.Add((byte)(loopAddress % 256));
+            outputInstrument.Add((byte)(loopAddress / 256));
+            return outputInstrument;
         }
         #endregion
 
