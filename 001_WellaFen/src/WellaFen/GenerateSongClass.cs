@@ -124,7 +124,7 @@ namespace WellaFen
             instrumentsUsedList = new List<byte>();
             // Instrument 0 is always added first, so it gets used index 0. CreateInstruments
             // relies on this to set the branch address shared with later instruments.
-            AddInstrumentToList((byte)0);
+            AddInstrumentToList(0);
             if (!generateSFX)
             {
                 for (int trackNumber = 0; trackNumber < tracksHeightArray.Length; trackNumber++)
@@ -306,7 +306,7 @@ namespace WellaFen
                 }
             }
             // Write end pattern
-            outputSongTemp.Add((byte)1);
+            outputSongTemp.Add(1);
             outputSongTemp.Add((byte)(loopStartAddress % 256));
             outputSongTemp.Add((byte)(loopStartAddress / 256));
             return outputSongTemp;
@@ -444,10 +444,10 @@ namespace WellaFen
                             EncodeSpaceFromTracks(countDown, outputTracks);
                             countDown = 0;
                             // Encode notes
-                            bool noteFlag = !(tempTrack.GetCell(sizeEnum).Note == 145);
-                            bool volFlag = !(tempTrack.GetCell(sizeEnum).Volume == 255);
+                            bool noteFlag = !(tempTrack.GetCell(sizeEnum).Note == Cell.NoNoteTag);
+                            bool volFlag = !(tempTrack.GetCell(sizeEnum).Volume == Cell.NoVolumeTag);
                             bool pitchFlag = !(tempTrack.GetCell(sizeEnum).Pitch == lastUsedPitch);
-                            if ((noteFlag) && (tempTrack.GetCell(sizeEnum).Note == 144))
+                            if ((noteFlag) && (tempTrack.GetCell(sizeEnum).Note == (int)Cell.NoteTypes.RST))
                             {
                                 // If Release encode Release
                                 outputTracks.Add(0x42); outputTracks.Add(0x60); outputTracks.Add(0x00); lastUsedInstrument = 0; // store intrument 0
@@ -737,7 +737,7 @@ namespace WellaFen
                         }
                         // The shift is stored as 7 minus its value in the bit position given by
                         // EnvelopeShift.
-                        fx2 += (0x07 - currentInstrument.GetShift(i)) << (int)EnumClass.EnvelopeShift; // Reverse Envelope Shift to compatibilize Peltedex and Ay format
+                        fx2 += (0x07 - currentInstrument.GetShift(i)) << EnumClass.EnvelopeShift; // Reverse Envelope Shift to compatibilize Peltedex and Ay format
                         fx2 += currentInstrument.GetHardwareEnvelope(i);
 
                         // Writes the softBlock part of the cells
@@ -781,7 +781,7 @@ namespace WellaFen
                         {
                             fx2 += 0x080;
                         }
-                        fx2 += (0x07 - currentInstrument.GetShift(i)) << (int)EnumClass.EnvelopeShift; // Reverse Envelope Shift to compatibilize Peltedex and Ay format
+                        fx2 += (0x07 - currentInstrument.GetShift(i)) << EnumClass.EnvelopeShift; // Reverse Envelope Shift to compatibilize Peltedex and Ay format
                         fx2 += currentInstrument.GetHardwareEnvelope(i);
 
                         // Writes the softBlock part of the cells
