@@ -93,13 +93,13 @@ namespace AYLib {
 			registersQueue = new Queue<byte[]>(REGISTERS_QUEUE_MAX_CAPACITY);
 			// This is indexed by the 5-bit noise period. Longer periods map random nibbles onto
 			// coarser level tables.
-			noiseConverter = new int[32][];
+			noiseConverter = new int[NB_NOISE_VALUES][];
 			noiseConverter[0] = noiseTable1;
 			noiseConverter[1] = noiseTable1;
 			noiseConverter[2] = noiseTable2;
 			noiseConverter[3] = noiseTable3;
 			noiseConverter[4] = noiseTable4;
-			for(int i = 5;i < 32;i ++) {
+			for(int i = 5;i < NB_NOISE_VALUES;i ++) {
 				noiseConverter[i] = noiseTableLast;
 			}
 		}
@@ -167,12 +167,12 @@ namespace AYLib {
 
 			Mixer = value[7];
 			// A cleared mixer bit means the tone or noise is enabled on that channel.
-			isMixerSoundAOpen = (Mixer & 0x01) == 0 ? true : false;
-			isMixerSoundBOpen = (Mixer & 0x02) == 0 ? true : false;
-			isMixerSoundCOpen = (Mixer & 0x04) == 0 ? true : false;
-			isMixerNoiseAOpen = (Mixer & 0x08) == 0 ? true : false;
-			isMixerNoiseBOpen = (Mixer & 0x10) == 0 ? true : false;
-			isMixerNoiseCOpen = (Mixer & 0x20) == 0 ? true : false;
+			isMixerSoundAOpen = (Mixer & 0x01) == 0;
+			isMixerSoundBOpen = (Mixer & 0x02) == 0;
+			isMixerSoundCOpen = (Mixer & 0x04) == 0;
+			isMixerNoiseAOpen = (Mixer & 0x08) == 0;
+			isMixerNoiseBOpen = (Mixer & 0x10) == 0;
+			isMixerNoiseCOpen = (Mixer & 0x20) == 0;
 			isMixerNoiseOnAnyChannel = isMixerNoiseAOpen | isMixerNoiseBOpen | isMixerNoiseCOpen;
 
 			VolumeA = value[8] & 0x1F;
@@ -219,7 +219,7 @@ namespace AYLib {
 			for (int i = 0;i < len;i ++) {
 				// Each entry is scaled down by periodRatio, so that summing about periodRatio
 				// steps of a loud level gives roughly defVolume in one sample.
-				volumes[i] = (int)(((double)volumesBase[i]) / divider / periodRatio);
+				volumes[i] = (int)(volumesBase[i] / divider / periodRatio);
 			}
 		}
 
@@ -391,9 +391,9 @@ namespace AYLib {
 
 		// generate the 16 hardware envelope curves
 		private void GenerateHardwareCurves() {
-			bool isSet13;				// hold = 1
-			bool isSet17;				// alternate = 1
-			bool isSet19, isSet21y;
+			bool isHold;				// hold = 1
+			bool isAlternate;				// alternate = 1
+			bool isAttack, isContinue;
 			int nowCycle;				// position within the envelope cycle
 			int outCounter;				// counts up for each value written
 			int outDir;					// direction of value change -1, 0, 1
@@ -405,16 +405,16 @@ namespace AYLib {
 					int[] vals = new int[HARDWARE_CURVES_LENGTH];
 					// Bit 0 is hold, bit 1 is alternate, bit 2 starts the ramp upward, and bit 3
 					// is continue.
-					isSet13 = ((i & 1) == 0 ? 0 : 1) == 1;
-					isSet17 = ((i & 2) == 0 ? 0 : 1) == 1;
-					isSet19 = ((i & 4) == 0 ? 0 : 1) == 1; // Set16 inverted
-					isSet21y = ((i & 8) == 0 ? 0 : 1) == 1;
+					isHold = (i & 1) != 0;
+					isAlternate = (i & 2) != 0;
+					isAttack = (i & 4) != 0;
+					isContinue = (i & 8) != 0;
 					outCounter = 0;
 					outDir = 1;
 					outValue = 0;
 					for (nowCycle = 0;nowCycle != HARDWARE_CURVES_NB_CYCLES;nowCycle ++) {
 						if (outDir != 0) {
-							if (isSet19) {
+							if (isAttack) {
 								outValue = 0;
 								outDir = 1;
 							}
@@ -438,24 +438,24 @@ namespace AYLib {
 						if (outDir != 0) {
 							// Without continue, the curve drops to 0 and stays there for the
 							// remaining cycles.
-							if (!isSet21y) {
+							if (!isContinue) {
 								outValue = 0;
 								outDir = 0;
 							}
 							else { // env continues
 								// Hold freezes the level. If alternate is also set, the level is
 								// flipped to the opposite end before freezing.
-								if (isSet13) {
+								if (isHold) {
 									outDir = 0;
-									if (isSet17) {
+									if (isAlternate) {
 										outValue ^= 15;
 									}
 								}
 								else {
-									if (isSet17) {
+									if (isAlternate) {
 										// Alternate without hold reverses the ramp direction on
 										// every cycle, which gives a triangle shape.
-										isSet19 = !isSet19;  //toggle Set19
+										isAttack = !isAttack;  //toggle attack
 									}
 								}
 							}
