@@ -72,11 +72,10 @@ namespace WellaFen
         {
             // Creates a no-note (RST is 144).
             _note = NoNoteTag;
-            // An empty cell uses 145 as the note, 1 as the instrument, 255 as the volume (written
-            // through MaximumInstrument, which equals NoVolumeTag) and 0 as the pitch. IsCellEmpty
-            // checks exactly these values.
+            // An empty cell uses 145 as the note, 1 as the instrument, 255 as the volume and 0 as
+            // the pitch. IsCellEmpty checks exactly these values.
             _instrument = NoInstrumentTag;
-            _volume = MaximumInstrument;
+            _volume = NoVolumeTag;
             _pitch = NoPitchTag;
         }
 
@@ -224,9 +223,7 @@ namespace WellaFen
         /// <returns>true if the cell is empty</returns>
         public bool IsCellEmpty()
         {
-            // The volume is compared with MaximumInstrument (255), which is the no-volume value
-            // the default constructor sets.
-            return (_note == NoNoteTag) && (_instrument == NoInstrumentTag) && (_volume == MaximumInstrument) && (_pitch == NoPitchTag);
+            return (_note == NoNoteTag) && (_instrument == NoInstrumentTag) && (_volume == NoVolumeTag) && (_pitch == NoPitchTag);
         }
 
         /// <summary>

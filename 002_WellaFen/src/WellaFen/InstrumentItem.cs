@@ -272,13 +272,13 @@ namespace WellaFen
                     _hardwarePitch = (short)value;
                     break;
                 case fieldsName.IsHard:
-                    _isHard = value == 0 ? false : true;
+                    _isHard = value != 0;
                     break;
                 case fieldsName.IsRetrig:
-                    _isRetrig = value == 0 ? false : true;
+                    _isRetrig = value != 0;
                     break;
                 case fieldsName.IsSound:
-                    _isSound = value == 0 ? false : true;
+                    _isSound = value != 0;
                     break;
                 case fieldsName.LinkValue:
                     _linkValue = (byte)value;
