@@ -9,7 +9,7 @@ namespace AKSToYM
     /// Entry point of the command-line converter. Takes an optional leading mode switch, a required
     /// input song name and an optional output name.
     /// </summary>
-    class ASKToYM
+    class AKSToYM
     {
         private const string YM_SONG_EXTENSION = "ym";
 
