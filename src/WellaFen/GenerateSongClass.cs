@@ -82,16 +82,16 @@ namespace WellaFen
             WriteByte((byte)song.BeginningSpeed);
 
             // Initialise attributes
-            tracksHeightArray = new int[512];
-            tracksOffsetArray = new int[512];
+            tracksHeightArray = new int[Song.Song_MaximumNumberOfTracks];
+            tracksOffsetArray = new int[Song.Song_MaximumNumberOfTracks];
             for (int i = 0; i < tracksHeightArray.Length; i++)
             {
                 // Setting these to -1 is important later in the code to verify branchs in the song !
                 tracksHeightArray[i] = -1; 
                 tracksOffsetArray[i] = 0;
             }
-            specialTracksHeightArray = new int[256];
-            specialTracksOffsetArray = new int[256];
+            specialTracksHeightArray = new int[Song.Song_MaximumNumberOfSpecialTracks];
+            specialTracksOffsetArray = new int[Song.Song_MaximumNumberOfSpecialTracks];
             for (int i = 0; i < specialTracksHeightArray.Length; i++)
             {
                 // Setting these to -1 is important later in the code to verify branchs in the song !
