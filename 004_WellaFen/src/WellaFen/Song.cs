@@ -63,7 +63,7 @@ namespace WellaFen
 		private replayFrequencies _frequency = Song_DefaultFrequency;  // 50hz
 		private int _masterFrequency = 1000000;
 		private int _samplesChannel = 1; // 1 = 1 channel, 2 = 2 channels, 3 = both
-		private int _beginningSpeed = 6; // 6 frames per leet by default.
+		private int _beginningSpeed = Song_DefaultSpeed; // 6 frames per leet by default.
 		private int _length;
 		private int _highlight;
 
@@ -353,7 +353,7 @@ namespace WellaFen
             {
 				bool isEmpty = true;
 				int l = 0;
-                while (isEmpty && l < 128)
+                while (isEmpty && l < Song_MaximumTrackHeight)
                 {
                     isEmpty = GetCell(noTrack, l).IsCellEmpty();
                     l++;
@@ -374,7 +374,7 @@ namespace WellaFen
             {
 				bool isEmpty = true;
 				int l = 0;
-                while (isEmpty && l < 128)
+                while (isEmpty && l < Song_MaximumSpecialTrackHeight)
                 {
                     isEmpty = GetSpecialCell(noSpecialTrack, l).IsCellEmpty();
                     l++;
@@ -393,7 +393,7 @@ namespace WellaFen
             {
                 // creates the track and sets it to the pattern number given.
                 if (_tracksArray[noTrack] == null)
-                    _tracksArray[noTrack] = new Track(128);
+                    _tracksArray[noTrack] = new Track(Song_MaximumTrackHeight);
 
                 SetSongModified();
             }
@@ -414,7 +414,7 @@ namespace WellaFen
             {
                 // creates the track and sets it to the pattern number given.
                 if (_specialTracksArray[noSpecialTrack] == null)
-                    _specialTracksArray[noSpecialTrack] = new SpecialTrack(128);
+                    _specialTracksArray[noSpecialTrack] = new SpecialTrack(Song_MaximumSpecialTrackHeight);
 
                 SetSongModified();
             }
@@ -431,9 +431,9 @@ namespace WellaFen
 		public void CopyTrack(int noTrack, Track destinationTrack)
         {
             if (destinationTrack == null)
-                destinationTrack = new Track(128);
+                destinationTrack = new Track(Song_MaximumTrackHeight);
 
-            for (int i = 0; i < 128; i++)
+            for (int i = 0; i < Song_MaximumTrackHeight; i++)
                 destinationTrack.SetCell(i, GetCell(noTrack, i));
 
 			SetSongModified();
@@ -442,9 +442,9 @@ namespace WellaFen
 		public void CopySpecialTrack(int noSpecialTrack, SpecialTrack destinationSpecialTrack)
         {
             if (destinationSpecialTrack == null)
-                destinationSpecialTrack = new SpecialTrack(128);
+                destinationSpecialTrack = new SpecialTrack(Song_MaximumSpecialTrackHeight);
 
-            for (int i = 0; i < 128; i++)
+            for (int i = 0; i < Song_MaximumSpecialTrackHeight; i++)
                 destinationSpecialTrack.SetSpecialCell(i, GetSpecialCell(noSpecialTrack, i));
                 
             SetSongModified();
@@ -688,13 +688,13 @@ namespace WellaFen
 		// NOTES = string conversion, not Note bytes !
 		public static string NoteToString(int myNote)
         {
-            if (myNote > 144)
+            if (myNote > (int)Cell.NoteTypes.RST)
             {
                 return "";
             }
             else
             {
-                if (myNote == 144)
+                if (myNote == (int)Cell.NoteTypes.RST)
                 {
                     return "RST";
                 }
@@ -736,7 +736,7 @@ namespace WellaFen
 
             if (strNote == "RST")
             {
-                noteIndex = 144;
+                noteIndex = (int)Cell.NoteTypes.RST;
             }
             else
             {
@@ -765,11 +765,11 @@ namespace WellaFen
 
 		public static string EffectToString(int myEffect)
         {
-            if (myEffect == 1)
+            if (myEffect == (int)SpecialCell.EffectList.SPD)
             {
                 return "S";
             }
-            else if (myEffect == 2)
+            else if (myEffect == (int)SpecialCell.EffectList.SPL)
             {
                 return "D";
             }
@@ -893,7 +893,7 @@ namespace WellaFen
             if (originalNumber < 0)
                 insertDigit = -insertDigit;
 
-            originalNumber = (originalNumber & (int)0x0f) << 4;
+            originalNumber = (originalNumber & 0x0f) << 4;
             originalNumber = originalNumber + insertDigit;
 
             return originalNumber;
@@ -1092,7 +1092,7 @@ namespace WellaFen
             newInstrument.Comments = instrumentToDuplicate.Comments;
             newInstrument.Speed = instrumentToDuplicate.Speed;
 
-            for (int l = 0; l < 256; l++)
+            for (int l = 0; l < Instrument.DefaultLength; l++)
             {
 				newInstrument.SetInstrumentItem(l, instrumentToDuplicate.DuplicateInstrumentItem(l));
             }
@@ -1104,32 +1104,32 @@ namespace WellaFen
 
 		public static int ReplayFrequencyToIndex(replayFrequencies rFreq)
         {
-            int Step;
+            int index;
             switch(rFreq)
             {
                 case replayFrequencies.freq13hz:
-                    Step = 0;
+                    index = 0;
                     break;
                 case replayFrequencies.freq25hz:
-                    Step = 1;
+                    index = 1;
                     break;
                 case replayFrequencies.freq50hz:
-                    Step = 2;
+                    index = 2;
                     break;
                 case replayFrequencies.freq100hz:
-                    Step = 3;
+                    index = 3;
                     break;
                 case replayFrequencies.freq150hz:
-                    Step = 4;
+                    index = 4;
                     break;
                 case replayFrequencies.freq300hz:
-                    Step = 5;
+                    index = 5;
                     break;
                 default:
                     throw (new ArgumentOutOfRangeException("Frequency Enumeration out of range."));
              }
 
-            return Step;
+            return index;
         }
 
         /// <summary>
@@ -1138,32 +1138,32 @@ namespace WellaFen
         /// </summary>
         public static int ReplayFrequencyToHz(replayFrequencies rFreq)
         {
-            int Step;
+            int hertz;
             switch(rFreq)
             {
                 case replayFrequencies.freq13hz:
-                    Step = 13;
+                    hertz = 13;
                     break;
                 case replayFrequencies.freq25hz:
-                    Step = 25;
+                    hertz = 25;
                     break;
                 case replayFrequencies.freq50hz:
-                    Step = 50;
+                    hertz = 50;
                     break;
                 case replayFrequencies.freq100hz:
-                    Step = 100;
+                    hertz = 100;
                     break;
                 case replayFrequencies.freq150hz:
-                    Step = 150;
+                    hertz = 150;
                     break;
                 case replayFrequencies.freq300hz:
-                    Step = 300;
+                    hertz = 300;
                     break;
                 default:
                     throw (new ArgumentOutOfRangeException("Frequency Enumeration out of range."));
              }
 
-            return Step;
+            return hertz;
         }
 
         public static replayFrequencies FrequencyToReplayFrequency(int frequency)
