@@ -80,7 +80,7 @@ namespace WellaFen
 				if (value < 0)
 					value = 0;
 				else if (value >= Instrument.DefaultLength)
-					value = 255;
+					value = DefaultLength - 1;
 				this._loopStart = (byte)value; 
 			}
 		}
@@ -92,7 +92,7 @@ namespace WellaFen
 				if (value < 0)
 					value = 0;
 				else if (value >= Instrument.DefaultLength)
-					value = 255;
+					value = DefaultLength - 1;
 				this._loopEnd = (byte)value; 
 			}
 		}
@@ -329,7 +329,7 @@ namespace WellaFen
         /// </summary>
         public void SetIsSound(int index, int value)
         {
-            SetIsSound(index, (value == 0) ? false : true);
+            SetIsSound(index, value != 0);
         }
 
         public void SetIsSound(int index, bool value)
@@ -352,7 +352,7 @@ namespace WellaFen
         /// </summary>
         public void SetIsHard(int index, int value)
         {
-            SetIsHard(index, (value == 0) ? false : true);
+            SetIsHard(index, value != 0);
         }
 
         public void SetIsHard(int index, bool value)
@@ -515,7 +515,7 @@ namespace WellaFen
         /// </summary>
         public void SetIsRetrig(int index, int value)
         {
-            SetIsRetrig(index, (value == 0) ? false : true);
+            SetIsRetrig(index, value != 0);
         }
 
         public void SetIsRetrig(int index, bool value)
@@ -553,7 +553,7 @@ namespace WellaFen
         public int GetEffectiveHeight()
         {
             bool found = false;
-            int i = 255;
+            int i = DefaultLength - 1;
 
             while (found == false && i > 0)
             {
