@@ -40,7 +40,7 @@ namespace WaveOut
             nBlockAlign = (ushort)((nChannels * wBitsPerSample) >> 3);
 
             // Average bit rate
-            nAvgBytesPerSec = (uint)nSamplesPerSec * nBlockAlign;
+            nAvgBytesPerSec = nSamplesPerSec * nBlockAlign;
             // PCM carries no extra format bytes after this structure.
             cbSize = 0;
         }
@@ -157,7 +157,7 @@ namespace WaveOut
 
 			// Preparation of a waveform header
 			uint mmrslt = WaveOut.waveOutPrepareHeader(this.hWaveOut, ref this.waveHdr[0], this.waveHdrSize);
-			if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR) // Error
+			if (mmrslt != WaveOut.MMSYSERR_NOERROR) // Error
 			{
 				// Throwing here stops the WaveOut constructor, so no buffer that failed
 				// preparation ends up in the list.
@@ -181,7 +181,7 @@ namespace WaveOut
 					// buffers queued.
 					WaveOutBuffer.idBufferBeingPlayed = this.id;
 					uint mmrslt = WaveOut.waveOutWrite(this.hWaveOut, ref this.waveHdr[0], this.waveHdrSize);
-					if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR)
+					if (mmrslt != WaveOut.MMSYSERR_NOERROR)
 					{
 					}
 				}
@@ -328,7 +328,7 @@ namespace WaveOut
 			// WAVE_MAPPER lets the system pick any device that accepts the format.
 			// CALLBACK_FUNCTION routes open, done and close messages to WaveOutProc.
 			uint mmrslt = WaveOut.waveOutOpen(out this.hWaveOut, WaveOut.WAVE_MAPPER, ref wfx, this.ptWaveOutProc, UIntPtr.Zero, WaveOut.CALLBACK_FUNCTION);
-			if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR) // Error
+			if (mmrslt != WaveOut.MMSYSERR_NOERROR) // Error
 			{
 				throw new Exception("Error opening the output device. Error number : " + mmrslt);
 			}
@@ -387,7 +387,7 @@ namespace WaveOut
                 this.started = false;
 				WaveOutBuffer.Started = false;
                 uint mmrslt = WaveOut.waveOutReset(this.hWaveOut);
-                if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR)
+                if (mmrslt != WaveOut.MMSYSERR_NOERROR)
                 {
                     throw new Exception("waveOutReset error.");
                 }
@@ -417,7 +417,7 @@ namespace WaveOut
                 }
                 
                 uint mmrslt = WaveOut.waveOutClose(this.hWaveOut);
-                if (mmrslt != (uint)WaveOut.MMSYSERR_NOERROR)
+                if (mmrslt != WaveOut.MMSYSERR_NOERROR)
                 {
                     throw new Exception("waveOutReset error.");
                 }

@@ -337,9 +337,9 @@ namespace WellaFen
         public static int digitToInt(char c) {
             c = char.ToUpper(c);
             if (c >= '0' && c <= '9') {
-                return (((int)c) - ((int) '0'));
+                return (c - '0');
             } else if (c >= 'A' && c <= 'F') {
-                return (((int)c) - ((int)'A') + 10);
+                return (c - 'A' + 10);
             } else {
                 return 0;
             }

@@ -212,7 +212,7 @@ namespace WellaFen
             {
                 // Write(char) goes through the writer's encoding, UTF-8 by default, so ASCII
                 // characters take one byte and others take more.
-                bWritter.Write((char)str[indexChar]);
+                bWritter.Write(str[indexChar]);
             }
             if (nullTerminated)
             {

@@ -422,7 +422,7 @@ namespace WellaFen
 
 			// The font size in pixels equals the line height. The Y position is saved before and
 			// restored after the font change so the control does not move.
-			this.Font = new System.Drawing.Font(FontName, (float)_lineHeight, GraphicsUnit.Pixel);
+			this.Font = new System.Drawing.Font(FontName, _lineHeight, GraphicsUnit.Pixel);
 			this.Location = new Point(this.Location.X, OldYPosition);
 
 			// Calculate the strings width according to the font size

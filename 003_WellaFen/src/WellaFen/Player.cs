@@ -473,8 +473,8 @@ namespace WellaFen
             mixerRegisterValue = _PSGRegisters[(int)PSGRegistersNames.Mixer];
             // Example for channel 2 playing tone only: the OR sets 0x12, then the AND clears bit
             // 1, so noise stays disabled.
-            mixerRegisterValue |= (int)(0x9 << noChannel);      // Disable sounds & noise (1=disabled)
-            mixerRegisterValue &= (int)(0xFF - ((noiseBit + soundBit) << noChannel));    // Clear bits in register
+            mixerRegisterValue |= 0x9 << noChannel;      // Disable sounds & noise (1=disabled)
+            mixerRegisterValue &= 0xFF - ((noiseBit + soundBit) << noChannel);    // Clear bits in register
             _PSGRegisters[(int)PSGRegistersNames.Mixer] = (byte)mixerRegisterValue;
         }
         public static void PlayFeed(int noChannel) { _soundFeedsList[noChannel - 1].PlayFeed(); SendFeedToPSGRegistersArray(noChannel); }

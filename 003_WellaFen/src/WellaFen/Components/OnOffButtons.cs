@@ -330,7 +330,7 @@ namespace WellaFen.Components
             // With width 20 and border 1, x = 45 gives 45 / 19 = 2. The result is clamped so drags
             // past either end hit the first or last button. ButtonWidth must differ from
             // ButtonBorder, or this divides by zero.
-            int result = (int)(e.X / (_buttonWidth - _buttonBorder));
+            int result = e.X / (_buttonWidth - _buttonBorder);
             if (result < 0)
                 result = 0;
             else if (result >= _nbButtons)
