@@ -54,7 +54,7 @@ namespace MidiIn
 				// try to start the input
 				errorCode = midiIn.Start();
 			}
-			return errorCode == MidiIn.MMSYSERR_NOERROR ? MidiIn.MMSYSERR_NOERROR : errorCode;
+			return errorCode;
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace MidiIn
 					midiIn = null;
 				}
 			}
-			return errorCode == MidiIn.MMSYSERR_NOERROR ? MidiIn.MMSYSERR_NOERROR : errorCode;
+			return errorCode;
 		}
 	}
 }

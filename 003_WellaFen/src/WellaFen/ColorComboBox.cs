@@ -35,10 +35,10 @@ namespace WellaFen
 
         private void ColorComboBox_DrawItem(object sender, DrawItemEventArgs e)
         {
-            int toto = e.Index;
+            int index = e.Index;
             // DrawItem can arrive with index -1 when no entry exists, so painting is skipped
             // outside the list.
-            if (toto >= 0 && toto < colorList.Count())
+            if (index >= 0 && index < colorList.Count())
             {
                 brush = new System.Drawing.SolidBrush(colorList[e.Index]);
                 e.Graphics.FillRectangle(brush, e.Bounds);

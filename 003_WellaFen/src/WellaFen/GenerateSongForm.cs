@@ -222,8 +222,8 @@ namespace WellaFen
                 // out while the bytes are written.
                 exportFileStream = new FileStream(_songName, FileMode.Create, FileAccess.Write, FileShare.None);
                 bWritter = new BinaryWriter(exportFileStream);
-                for (int zeInc = 0; zeInc < generatedSong.Count(); zeInc++)
-                    bWritter.Write(generatedSong[zeInc]);
+                for (int index = 0; index < generatedSong.Count(); index++)
+                    bWritter.Write(generatedSong[index]);
                 songExported = true;
             }
             catch
@@ -259,11 +259,11 @@ namespace WellaFen
         {
             // Returns -1 for empty or non-hex text. MaxLength 4 limits typed input to at most
             // FFFF.
-            int gA = ConvertTextTo16BitsNumber(generationAddressTextBox.Text);
+            int generationAddress = ConvertTextTo16BitsNumber(generationAddressTextBox.Text);
 
             // On invalid input, _generationAddress keeps its last valid value, which the end
             // address display then still uses.
-            if (gA < 0)
+            if (generationAddress < 0)
             {
                 invalidAddressLabel.Visible = true;
                 okButton.Enabled = false;
@@ -272,7 +272,7 @@ namespace WellaFen
             {
                 invalidAddressLabel.Visible=false;
                 okButton.Enabled=true;
-                _generationAddress = gA;
+                _generationAddress = generationAddress;
             }
         }
 
@@ -309,12 +309,12 @@ namespace WellaFen
         //else return -1 for invalid value
         private int ConvertTextTo16BitsNumber(string str)
         {
-            int intFadr;
+            int address;
             // HexNumber accepts surrounding whitespace but no sign or 0x prefix. Anything it
             // rejects throws and becomes -1.
-            try { intFadr = int.Parse(str, NumberStyles.HexNumber); }
-            catch { intFadr = -1; }
-            return intFadr;
+            try { address = int.Parse(str, NumberStyles.HexNumber); }
+            catch { address = -1; }
+            return address;
         }
 
         //If generate SFX only, calculate new song length and display the new end address

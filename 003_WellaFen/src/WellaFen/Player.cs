@@ -185,7 +185,7 @@ namespace WellaFen
                 else { ayEmuSoundCardOutput.Generate(buffer, bufferSize, bufferOffset); }
             }
         }
-        private static void threadPlayerCallback(int p1, int p2, int p3, int p4, int p5)
+        private static void threadPlayerCallback(int id, int msg, int user, int param1, int param2)
         {
             if (_play)
             {
