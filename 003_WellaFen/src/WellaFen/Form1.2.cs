@@ -721,7 +721,7 @@ ConfigurationFile.PatternViewerColorList = myPatternViewerComponent.getElementsC
         {
             // At most 256 patterns, which fits the two-digit hex rank 00 to FF. At least one
             // pattern always remains, because delete is disabled at length 1.
-            this.addLinkerToolStripButton.Enabled = (mySong.Length < 256);
+            this.addLinkerToolStripButton.Enabled = (mySong.Length < Song.Song_MaximumNumberOfPatterns);
             this.deleteLinkerToolStripButton.Enabled = (mySong.Length > 1);
             this.moveUpLinkerToolStripButton.Enabled = (currentPattern != 0);
             this.moveDownLinkerToolStripButton.Enabled = (currentPattern < (mySong.Length - 1));

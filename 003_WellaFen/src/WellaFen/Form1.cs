@@ -779,7 +779,7 @@ namespace WellaFen
                 // The scroll bar follows the stored first visible line, which is 0 after an
                 // instrument change.
                 instrumentScrollBar.Value = instrumentNoFirstItemVisible;
-                instrumentScrollBar.Maximum = 256;
+                instrumentScrollBar.Maximum = Instrument.DefaultLength;
 
                 instrumentLineIndexComponent.FirstIndex = instrumentNoFirstItemVisible;
                 instrumentLineIndexComponent.LoopStart = currentInstr.LoopStart;
@@ -913,7 +913,7 @@ namespace WellaFen
             for (int i = firstItemIndex; i < firstItemIndex + soundFrequencyRowComponent.NbColumns; i++)
             {
                 // Lines past 255 do not exist, so their buttons get state 0.
-                if (i < 256)
+                if (i < Instrument.DefaultLength)
                 {
                     linkStatesButton.Populate(i, instr.GetLink(i));
                     soundStatesButton.Populate(i, instr.GetIsSoundAsInt(i));
@@ -1004,7 +1004,7 @@ namespace WellaFen
             for (int i = firstItemIndex; i < firstItemIndex + soundFrequencyRowComponent.NbColumns; i++)
             {
                 // Lines past 255 do not exist, so their diagrams get 0.
-                if (i < 256)
+                if (i < Instrument.DefaultLength)
                 {
                     if (mySong.GetInstrument(currentInstrument).GetIsHard(i) == false)
                     {
@@ -1120,7 +1120,7 @@ namespace WellaFen
             for (int i = firstItemIndex; i < firstItemIndex + soundFrequencyRowComponent.NbColumns; i++)
             {
                 // Lines past 255 do not exist, so their cells get 0.
-                if (i < 256)
+                if (i < Instrument.DefaultLength)
                 {
                     soundFrequencyRowComponent.Populate(i, instr.GetSoundFrequency(i));
                     soundArpeggioRowComponent.Populate(i, instr.GetSoundArpeggio(i));

@@ -64,7 +64,7 @@ namespace WellaFen
 
                 // Columns at index 256 or more can show at the end of the view; every cell there
                 // is greyed and the link cell disabled.
-                if (indexInside >= 256)
+                if (indexInside >= Instrument.DefaultLength)
                 {
                     soundFrequencyVolume = false;
                     soundArpeggio = false;

@@ -370,8 +370,8 @@ namespace WellaFen
 			clipboardTracksNumber = new int[PatternViewer_NbChannels];
 			clipboardTracks = new Track[PatternViewer_NbChannels];
 			for (int i = 0; i < PatternViewer_NbChannels; i++)
-				clipboardTracks[i] = new Track(128);   // No need to resize: will do it when copy action
-			clipboardSpecialTrack = new SpecialTrack(128);   // No need to resize: will do it when copy action
+				clipboardTracks[i] = new Track(Song.Song_MaximumTrackHeight);   // No need to resize: will do it when copy action
+			clipboardSpecialTrack = new SpecialTrack(Song.Song_MaximumSpecialTrackHeight);   // No need to resize: will do it when copy action
 		}
 
 
@@ -670,7 +670,7 @@ namespace WellaFen
 			}
 
 			// Release envelope
-			if (num == 144)
+			if (num == (int)Cell.NoteTypes.RST)
 			{
 				display_instr = false;
 				display_volume = false;
@@ -679,9 +679,9 @@ namespace WellaFen
 			else
 			{
 				// A volume of 255 means the cell has no volume, as set by ClearRow and ClearCell.
-				display_volume = (myCell.Volume != CST_PatternViewer_Mouse_OutOfBoundary);
+				display_volume = (myCell.Volume != Cell.NoVolumeTag);
 				// No note case
-				if (num == 145)
+				if (num == Cell.NoNoteTag)
 				{
 					display_instr = false;
 					display_note = false;
@@ -1509,7 +1509,7 @@ namespace WellaFen
 					temp = Song.KeyToBaseNote((int)myKey);
 	
 				// Release envelope
-				if (temp == 144)
+				if (temp == (int)Cell.NoteTypes.RST)
 				{
 					playNote = temp;
 					thisSong.SetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine, temp);
@@ -1539,7 +1539,7 @@ namespace WellaFen
 				if (IsCursorOnInstrumentColumn() && (note == null))
 				{
 					// No editing if the line is empty (one can just insert an instrument)
-					if (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != 145)
+					if (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != Cell.NoNoteTag)
 					{
 						int hexCode = Song.KeyToDigit(myKey);
 						if (hexCode >= 0)
@@ -1558,7 +1558,7 @@ namespace WellaFen
 				else
 				{
 					// Volume column
-					if (IsCursorOnVolumeColumn() && (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != 144)
+					if (IsCursorOnVolumeColumn() && (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != (int)Cell.NoteTypes.RST)
 													&& (note == null))
 					{
 						int hexCode = Song.KeyToDigit(myKey);
@@ -1572,7 +1572,7 @@ namespace WellaFen
 					else
 					{
 						// Pitch Column
-						if (IsCursorOnPitchColumn() && (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != 144)
+						if (IsCursorOnPitchColumn() && (thisSong.GetNote(thisSong.GetTrackNumber(_currentPattern, GetCursorChannel()), _currentLine) != (int)Cell.NoteTypes.RST)
 														&& (note == null))
 						{
 							bool resetPitch = false;
@@ -1867,19 +1867,19 @@ namespace WellaFen
 				// noRow is a column index. Cleared values: note 145, instrument 1, volume 255,
 				// pitch 0, effect 0 with value 1.
 				if (IsANoteColumn(noRow))
-					thisSong.SetNote(noTrack, noLine, 145);
+					thisSong.SetNote(noTrack, noLine, Cell.NoNoteTag);
 
 				else if (IsAnInstrumentColumn(noRow))
 				{
 					// Clearing the instrument also empties the note, because an instrument is only
 					// shown with a note.
-					thisSong.SetNote(noTrack, noLine, 145);
-					thisSong.SetInstrument(noTrack, noLine, 1);
+					thisSong.SetNote(noTrack, noLine, Cell.NoNoteTag);
+					thisSong.SetInstrument(noTrack, noLine, Cell.NoInstrumentTag);
 				}
 				else if (IsAVolumeColumn(noRow))
-					thisSong.SetVolume(noTrack, noLine, CST_PatternViewer_Mouse_OutOfBoundary);
+					thisSong.SetVolume(noTrack, noLine, Cell.NoVolumeTag);
 				else if (IsAPitchColumn(noRow))
-					thisSong.SetPitch(noTrack, noLine, 0);
+					thisSong.SetPitch(noTrack, noLine, Cell.NoPitchTag);
 
 				else if (IsASpecialTrackEffectColumn(noRow) || IsASpecialTrackValueColumn(noRow))
 				{
@@ -1903,10 +1903,10 @@ namespace WellaFen
 				else
 				{
 					int noTrack = thisSong.GetTrackNumber(_currentPattern, GetCursorChannel());
-					thisSong.SetNote(noTrack, _currentLine, 145);
-					thisSong.SetInstrument(noTrack, _currentLine, 1);
-					thisSong.SetVolume(noTrack, _currentLine, CST_PatternViewer_Mouse_OutOfBoundary);
-					thisSong.SetPitch(noTrack, _currentLine, 0);
+					thisSong.SetNote(noTrack, _currentLine, Cell.NoNoteTag);
+					thisSong.SetInstrument(noTrack, _currentLine, Cell.NoInstrumentTag);
+					thisSong.SetVolume(noTrack, _currentLine, Cell.NoVolumeTag);
+					thisSong.SetPitch(noTrack, _currentLine, Cell.NoPitchTag);
 				}
 				ScrollDown();
 			}
@@ -2179,7 +2179,7 @@ namespace WellaFen
 							{
 								int volume = thisSong.GetVolume(noTrack, noLine);
 								// Cells without a volume (255) keep having none.
-								if (volume != CST_PatternViewer_Mouse_OutOfBoundary)
+								if (volume != Cell.NoVolumeTag)
 									thisSong.SetVolume(noTrack, noLine, Cell.AmplifyVolume(volume, amplificationQuantity));
 							}
 						}

@@ -351,7 +351,7 @@ namespace WellaFen
                     int note = _song.GetNote(_currentPattern, i, _currentLine);
                     // A note value of 145 skips FeedNote, so the channel keeps its current
                     // instrument and note.
-                    if (note != 145)
+                    if (note != Cell.NoNoteTag)
                     {
                         // Track notes are always standards
                         if (Cell.IsNoteStandard(note)) { note = Cell.CheckStandardNote(note + _song.GetTransposition(_currentPattern, i)); }
@@ -361,7 +361,7 @@ namespace WellaFen
                     int volume = _song.GetVolume(_song.GetTrackNumber(_currentPattern, i), _currentLine);
                     // Volume 255 leaves the volume unchanged. The pitch is fed on every line, so a
                     // line without pitch resets the pitch to whatever the song returns for it.
-                    if (volume != 255) { FeedVolume(volume, i); }
+                    if (volume != Cell.NoVolumeTag) { FeedVolume(volume, i); }
                     int pitch = _song.GetPitch(_song.GetTrackNumber(_currentPattern, i), _currentLine);
                     FeedPitch(pitch, i);
                 }
@@ -401,8 +401,8 @@ namespace WellaFen
         public static void FeedNote(Instrument myInstrument, int note, int noChannel)
         {
             // A null instrument is treated as note 144, which mutes the feed instead of playing.
-            if (myInstrument == null) { note = 144; }
-            if (note == 144) { _soundFeedsList[noChannel - 1].Mute(); }
+            if (myInstrument == null) { note = (int)Cell.NoteTypes.RST; }
+            if (note == (int)Cell.NoteTypes.RST) { _soundFeedsList[noChannel - 1].Mute(); }
             else
             {
                 _soundFeedsList[noChannel - 1].InstrumentUsed = myInstrument;
