@@ -225,7 +225,7 @@ namespace WellaFen
                 this.Invoke(d);
             }
         }
-        #region replent
+        #region replayFrequency
         /// <summary>
         /// Playback is stopped before the frequency changes. The combo box index equals the enum
         /// value, so the items must stay in enum order.

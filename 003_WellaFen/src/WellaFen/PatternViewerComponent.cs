@@ -1584,17 +1584,17 @@ namespace WellaFen
 								// pitch 0. Otherwise the stored sign is kept.
 								if (pitchValue == 0)
 									resetPitch = true;
-								int temptPitch = Song.InsertOneHexaDigit(pitchValue, hexCode);
+								int tempPitch = Song.InsertOneHexaDigit(pitchValue, hexCode);
 								// Not valid? Then the pitch is composed only by the inserted digit
-								if (!Cell.IsPitchValid(temptPitch))
+								if (!Cell.IsPitchValid(tempPitch))
 								{
-									if (temptPitch < 0)
+									if (tempPitch < 0)
 										hexCode = -hexCode;
 									pitchValue = hexCode;
 								}
 								else
 								{
-									pitchValue = temptPitch;
+									pitchValue = tempPitch;
 									if (resetPitch && _pitchSign == pitchSign.negative)
 										pitchValue = -pitchValue;
 								}

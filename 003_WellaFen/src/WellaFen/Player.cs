@@ -369,8 +369,8 @@ namespace WellaFen
                 int specialEffect = _song.GetSpecialTrackEffect(_song.GetSpecialTrackNumber(_currentPattern), _currentLine);
                 // A speed change takes effect on the same line, because the tick comparison below
                 // uses the new speed.
-                if (specialEffect == 1) { _currentSpeed = _song.GetSpecialTrackValue(_song.GetSpecialTrackNumber(_currentPattern), _currentLine); }     // Speed
-                else if (specialEffect == 2) { }    // Not yet implemented
+                if (specialEffect == (int)SpecialCell.EffectList.SPD) { _currentSpeed = _song.GetSpecialTrackValue(_song.GetSpecialTrackNumber(_currentPattern), _currentLine); }     // Speed
+                else if (specialEffect == (int)SpecialCell.EffectList.SPL) { }    // Not yet implemented
                 // Update GUI
                 if (_canMoveForward) { if ((EventPlayerLineSpeedChanged != null) && (!_silentMode)) { EventPlayerLineSpeedChanged(_currentPattern, _currentLine, _currentSpeed); } }
             }

@@ -29,7 +29,7 @@ namespace WellaFen {
             bool noErrorWhenSaving = true;
 
             // Updates the version!
-            song.Version = "WellaFen 1.0";
+            song.Version = Song.Song_DefaultFormatVersion;
 
             // The version is stamped before the attempt, so the song keeps it even when saving
             // fails.
