@@ -31,8 +31,8 @@ namespace WellaFen
             // the number of calls sets how much of the song is rendered.
             Player.ReadTick();
 
-            byte[] dataRegs = new byte[14];
-            for (int i = 0; i < 14; i++)
+            byte[] dataRegs = new byte[Player.NbPSGRegisters];
+            for (int i = 0; i < Player.NbPSGRegisters; i++)
             {
                 dataRegs[i] = (byte)Player.GetPSGRegisterValue(i);
             }

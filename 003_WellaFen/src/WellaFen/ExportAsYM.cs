@@ -123,7 +123,7 @@ namespace WellaFen
                         if (!endReached)
                         {
                             // Outputs the 14 PSG sound registers.
-                            for (int index = 0; index < 14; index++)
+                            for (int index = 0; index < Player.NbPSGRegisters; index++)
                             {
                                 aWritter.Write((byte)Player.GetPSGRegisterValue(index));
                             }
@@ -137,7 +137,7 @@ namespace WellaFen
                 else // Interleaved.
                 {
                     // So sad, we have to read the whole song 14 times instead of writing while reading, since the reader is used to read the registers in the right order. Sigh.
-                    for (int registerIndex = 0; registerIndex < 14; registerIndex++)   // In this mode, register R14 should not be written since it is for output only.
+                    for (int registerIndex = 0; registerIndex < Player.NbPSGRegisters; registerIndex++)   // In this mode, register R14 should not be written since it is for output only.
                     {
                         // Resets the PSG.
                         Player.MuteFeeds();
@@ -158,7 +158,7 @@ namespace WellaFen
                     }
 
                     // Outputs empty registers.
-                    for (int registerIndex = 14; registerIndex < NB_REGISTERS_TO_ENCODE; registerIndex++)
+                    for (int registerIndex = Player.NbPSGRegisters; registerIndex < NB_REGISTERS_TO_ENCODE; registerIndex++)
                     {
                         // The zero blocks for registers 14 and 15 have the same length as the
                         // others, indexFrame bytes each.
