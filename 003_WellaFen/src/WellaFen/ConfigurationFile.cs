@@ -143,17 +143,17 @@ namespace WellaFen
                                 // saveConfigurationFile writes, so a saved color reads back
                                 // unchanged.
                                 String s = extractStringFromString(line);
-                                int R = wordToInt(s.Substring(0, 2));
-                                int G = wordToInt(s.Substring(2, 2));
-                                int B = wordToInt(s.Substring(4, 2));
-                                int A = wordToInt(s.Substring(6, 2));
+                                int A = wordToInt(s.Substring(0, 2));
+                                int R = wordToInt(s.Substring(2, 2));
+                                int G = wordToInt(s.Substring(4, 2));
+                                int B = wordToInt(s.Substring(6, 2));
                                 // The entry keeps its name, brush and tag; only the brush color is
                                 // replaced.
                                 PatternViewerComponent.SolidBrushAndColorAssociated sbcac = new PatternViewerComponent.SolidBrushAndColorAssociated();
                                 sbcac.name = _patternViewerColorList[i].name;
                                 sbcac.solidBrush = _patternViewerColorList[i].solidBrush;
                                 sbcac.tag = _patternViewerColorList[i].tag;
-                                sbcac.solidBrush.Color = System.Drawing.Color.FromArgb(R, G, B, A);
+                                sbcac.solidBrush.Color = System.Drawing.Color.FromArgb(A, R, G, B);
                                 _patternViewerColorList[i] = sbcac;
                                 // Only the first entry with a matching tag is updated.
                                 break;  // To avoid crash with patternViewerColorList.

@@ -381,14 +381,14 @@ namespace WellaFen
 			// opaque. Example: (200, 100, 50) * 1.2 gives (240, 120, 60), and 220 * 1.2 = 264 is
 			// clamped to 255.
 			int R = (int)(color.R * factor);
-			if (R > CST_PatternViewer_Mouse_OutOfBoundary)
-				R = CST_PatternViewer_Mouse_OutOfBoundary;
+			if (R > byte.MaxValue)
+				R = byte.MaxValue;
 			int G = (int)(color.G * factor);
-			if (G > CST_PatternViewer_Mouse_OutOfBoundary)
-				G = CST_PatternViewer_Mouse_OutOfBoundary;
+			if (G > byte.MaxValue)
+				G = byte.MaxValue;
 			int B = (int)(color.B * factor);
-			if (B > CST_PatternViewer_Mouse_OutOfBoundary)
-				B = CST_PatternViewer_Mouse_OutOfBoundary;
+			if (B > byte.MaxValue)
+				B = byte.MaxValue;
 			return Color.FromArgb(R, G, B);
 		}
 
