@@ -874,7 +874,7 @@ namespace WellaFen
 
             // COM ports
             CPCBoosterPortComboBox.Items.Clear();
-            for (int i = 1; i <= 9; i++)
+            for (int i = Player.CPCBoosterComPort_Min; i <= Player.CPCBoosterComPort_Max; i++)
             {
                 CPCBoosterPortComboBox.Items.Add("COM" + i.ToString());
             }
